@@ -4,7 +4,7 @@ using System.Data;
 using System.Linq;
 using System.Reflection.Emit;
 
-namespace Dalrazo.TiposDocumentos {
+namespace Dalrazo.B2B.BaseController {
 	public static partial class Funcion {
 
 		#region Métodos públicos
@@ -25,8 +25,7 @@ namespace Dalrazo.TiposDocumentos {
 				throw new ArgumentNullException("p_conexion");
 			}
 
-			// A null config falls back to Config.Predeterminada, yet it only matters when this key
-			// is not cached yet.
+			// A null config falls back to Config.Predeterminada; its Traza flag is part of the key.
 			p_config = p_config ?? Config.Predeterminada;
 			string v_tipoConexion;
 			if(p_conexion.GetType() == typeof(System.Data.OleDb.OleDbConnection)) {
@@ -39,7 +38,8 @@ namespace Dalrazo.TiposDocumentos {
 			lock(cacheLock) {
 				ClaveCache v_clave = new ClaveCache() {
 					TipoConexion = v_tipoConexion,
-					TipoDelegado = typeof(T)
+					TipoDelegado = typeof(T),
+					Traza = p_config.Traza
 				};
 
 				if(!cache.TryGetValue(v_clave, out v_delegado)) {
@@ -89,7 +89,8 @@ namespace Dalrazo.TiposDocumentos {
 			lock(cacheLock) {
 				ClaveCache v_clave = new ClaveCache() {
 					TipoConexion = v_tipoConexion,
-					TipoDelegado = typeof(T)
+					TipoDelegado = typeof(T),
+					Traza = p_config.Traza
 				};
 
 				if(!cache.TryGetValue(v_clave, out v_delegado)) {
@@ -128,12 +129,12 @@ namespace Dalrazo.TiposDocumentos {
 			// for the same key never build the delegate twice or collide on Add. The factory runs
 			// while the lock is held, so a slow factory holds up every other caller.
 			lock(cacheLock) {
-				// The key holds only the connection kind and the delegate type, never the config,
-				// so the first config seen for a key is baked into the cached delegate and later
-				// calls with another config get that same delegate back.
+				// The key holds the connection kind, the delegate type and the config's Traza flag,
+				// so each config gets its own cached delegate.
 				ClaveCache v_clave = new ClaveCache() {
 					TipoConexion = v_tipoConexion,
-					TipoDelegado = p_tipoDelegado
+					TipoDelegado = p_tipoDelegado,
+					Traza = p_config.Traza
 				};
 
 				if(!cache.TryGetValue(v_clave, out v_delegado)) {

@@ -75,6 +75,14 @@ namespace Dalrazo.B2B.BaseController
         // Delegados de función
         public delegate TResultado _Func<TResultado>();
 
+        public delegate TResultado _Func<TArg1, TResultado>(TArg1 p_arg1);
+
+        public delegate TResultado _Func<TArg1, TArg2, TResultado>(TArg1 p_arg1, TArg2 p_arg2);
+
+        public delegate TResultado _Func<TArg1, TArg2, TArg3, TResultado>(TArg1 p_arg1, TArg2 p_arg2, TArg3 p_arg3);
+
+        public delegate TResultado _Func<TArg1, TArg2, TArg3, TArg4, TResultado>(TArg1 p_arg1, TArg2 p_arg2, TArg3 p_arg3, TArg4 p_arg4);
+
         /// <summary>
         /// Local delegate types are needed because System.Func stops at 16 parameters. The generic
         /// arity here is what gives the 63-argument form and its transaction-first variants their

@@ -1,6 +1,8 @@
-using Funcion;
-using Dalrazo.TiposDocumentos.Bd.Expresiones;
-using Dalrazo.TiposDocumentos.Bd.Sentencias;
+using static Dalrazo.B2B.BaseController.Funcion;
+using Dalrazo.B2B.BaseController.Bd;
+using Dalrazo.B2B.BaseController.Bd.Expresiones;
+using Dalrazo.B2B.BaseController.Bd.OleDb;
+using Dalrazo.B2B.BaseController.Bd.Sentencias;
 using System;
 using System.Collections;
 using System.Collections.Generic;

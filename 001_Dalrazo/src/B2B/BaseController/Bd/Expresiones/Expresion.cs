@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Reflection;
 using Dalrazo.B2B.BaseController.Bd.OleDb.Descriptores;
-using Dalrazo.B2B.BaseController.Bd.Reflexion;
 
 namespace Dalrazo.B2B.BaseController.Bd.Expresiones
 {

@@ -25,7 +25,8 @@ namespace Dalrazo.B2B.BaseController.Bd.Expresiones
     internal enum Direccion
     {
         Entrada = 1,
-        Salida = 2
+        Salida = 2,
+        Referencia = Entrada | Salida
     }
 
     internal class Parametro : IParametro, IAsignable, IDecorable

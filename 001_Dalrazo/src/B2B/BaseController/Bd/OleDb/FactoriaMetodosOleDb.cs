@@ -11,6 +11,8 @@ using System.Runtime.InteropServices;
 using System.Diagnostics;
 using Dalrazo.B2B.BaseController.Bd.Expresiones;
 using Dalrazo.B2B.BaseController.Bd.Sentencias;
+using Dalrazo.TiposDocumentos;
+using static Dalrazo.B2B.BaseController.Funcion;
 
 namespace Dalrazo.B2B.BaseController.Bd.OleDb
 {
@@ -204,8 +206,8 @@ namespace Dalrazo.B2B.BaseController.Bd.OleDb
 					typeof(object),
 					DefinicionParametroMetodo.ParametrosVacios,
 					p_this =>
-						Sentencia.Return(Expresion.Campo(p_this, v_current)))).
-				Sobrecarga(typeof(System.Collections.IEnumerator).GetProperty("Current").GetGetMethod()));
+						Sentencia.Return(Expresion.Campo(p_this, v_current))).
+				Sobrecarga(typeof(System.Collections.IEnumerator).GetProperty("Current").GetGetMethod())));
 			// Reset is not supported; to re-run the query, call GetEnumerator for a fresh copy.
 			v_enumerador.Insertar(
 				new Metodo("Reset",
@@ -232,8 +234,8 @@ namespace Dalrazo.B2B.BaseController.Bd.OleDb
 					v_tipoElementoAEnumerar,
 					DefinicionParametroMetodo.ParametrosVacios,
 					p_this =>
-						Sentencia.Return(Expresion.Campo(p_this, v_current)))).
-				Sobrecarga(v_tipoEnumerador.GetProperty("Current").GetGetMethod()));
+						Sentencia.Return(Expresion.Campo(p_this, v_current))).
+				Sobrecarga(v_tipoEnumerador.GetProperty("Current").GetGetMethod())));
 			CrearMetodo__IEnumerator_MoveNext(
 				p_tipos, p_nombreFuncion, p_tipoResultado, p_parametros, p_tipoElemento, 
 				v_enumerador, v_campos, v_estado, v_current, v_comando, v_dataReader, p_config);
@@ -498,7 +500,7 @@ namespace Dalrazo.B2B.BaseController.Bd.OleDb
 								Select((p_campo, p_indice) =>
 									new
 									{
-										Parametro = Expresion.Parametro(p_indice + 1, p_campo.Nombre, p_campo.Tipo),
+										Parametro = Expresion.Parametro(p_indice + 1, p_campo.Nombre, p_campo.Tipo, Direccion.Entrada, (IDecorable)null),
 										Campo = Expresion.Campo(p_this, p_campo),
 									}).
 									Select(p_par =>
@@ -635,8 +637,8 @@ namespace Dalrazo.B2B.BaseController.Bd.OleDb
 					typeof(object),
 					DefinicionParametroMetodo.ParametrosVacios,
 					p_this =>
-						Sentencia.Return(Expresion.Campo(p_this, v_current)))).
-				Sobrecarga(typeof(IEnumerator).GetProperty("Current").GetGetMethod()));
+						Sentencia.Return(Expresion.Campo(p_this, v_current))).
+				Sobrecarga(typeof(IEnumerator).GetProperty("Current").GetGetMethod())));
 			v_enumerador.Insertar(
 				new Metodo("Reset",
 					MethodAttributes.FamANDAssem |
@@ -662,8 +664,8 @@ namespace Dalrazo.B2B.BaseController.Bd.OleDb
 					v_tipoElementoAEnumerar,
 					DefinicionParametroMetodo.ParametrosVacios,
 					p_this =>
-						Sentencia.Return(Expresion.Campo(p_this, v_current)))).
-				Sobrecarga(v_tipoEnumerador.GetProperty("Current").GetGetMethod()));
+						Sentencia.Return(Expresion.Campo(p_this, v_current))).
+				Sobrecarga(v_tipoEnumerador.GetProperty("Current").GetGetMethod())));
 			CrearMetodo__IEnumerator_MoveNextSql(
 				p_tipos, p_nombreFuncion, p_tipoResultado, p_parametros, p_tipoElemento,
 				v_enumerador, v_campos, v_estado, v_current, v_comando, v_dataReader);

@@ -9,8 +9,10 @@ using System.Reflection;
 using System.Reflection.Emit;
 using System.Runtime.InteropServices;
 using Dalrazo.B2B.BaseController.Bd.Expresiones;
+using Dalrazo.B2B.BaseController.Bd.OleDb;
 using Dalrazo.B2B.BaseController.Bd.Sentencias;
-using Funcion;
+using Dalrazo.TiposDocumentos;
+using static Dalrazo.B2B.BaseController.Funcion;
 
 namespace Dalrazo.B2B.BaseController.Bd.OracleClient
 {

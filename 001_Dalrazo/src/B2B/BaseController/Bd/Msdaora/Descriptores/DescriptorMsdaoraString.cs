@@ -3,6 +3,7 @@ using System.Data;
 using Dalrazo.B2B.BaseController.Bd.Expresiones;
 using Dalrazo.B2B.BaseController.Bd.OleDb.Descriptores;
 using Dalrazo.B2B.BaseController.Bd.Sentencias;
+using Dalrazo.TiposDocumentos;
 
 namespace Dalrazo.B2B.BaseController.Bd.Msdaora.Descriptores
 {

@@ -8,6 +8,8 @@ namespace Dalrazo.B2B.BaseController.Bd.OleDb.Descriptores
 
     using Dalrazo.B2B.BaseController.Bd.Sentencias;
 
+    using Dalrazo.TiposDocumentos;
+
     /// <summary>
     /// Describes string. Reading and writing use dedicated expressions instead of Convert and
     /// boxing.
