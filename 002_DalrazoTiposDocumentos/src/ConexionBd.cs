@@ -13,7 +13,11 @@ namespace Dalrazo.TiposDocumentos
     public static class ConexionBd
     {
         private static Dictionary<string, Func<string, string, string, Action<string>, IDbConnection>> controladores =
-            new Dictionary<string, Func<string, string, string, Action<string>, IDbConnection>>(StringComparer.OrdinalIgnoreCase);
+            new Dictionary<string, Func<string, string, string, Action<string>, IDbConnection>>(StringComparer.OrdinalIgnoreCase)
+            {
+                { "OleDb", ConexionOleDb.Conectar },
+                { "Oracle.ManagedDataAccess", ConexionOracle.Conectar },
+            };
 
         /// <summary>
         /// Errors go to the console unless a callback is given. An unknown or missing driver is
