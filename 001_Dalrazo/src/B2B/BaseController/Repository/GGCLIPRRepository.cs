@@ -1,5 +1,4 @@
 using BCb2b;
-using CTI.Utilities.Log40;
 using Dalrazo.B2B.BaseController.Models;
 using System;
 using System.Data;
