@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Linq;
 using System.Reflection;
-using System.Web;
 using System.Web.Mvc;
 using Dalrazo.Web.Lov;
 using Xunit;
@@ -103,21 +102,9 @@ namespace Dalrazo.Tests
 
         private static ControllerContext Contexto(NameValueCollection p_formulario)
         {
-            return new ControllerContext { HttpContext = new ContextoHttp(p_formulario) };
-        }
-
-        private class PeticionHttp : HttpRequestBase
-        {
-            private readonly NameValueCollection formulario;
-            public PeticionHttp(NameValueCollection p_formulario) { formulario = p_formulario; }
-            public override NameValueCollection Form { get { return formulario; } }
-        }
-
-        private class ContextoHttp : HttpContextBase
-        {
-            private readonly HttpRequestBase peticion;
-            public ContextoHttp(NameValueCollection p_formulario) { peticion = new PeticionHttp(p_formulario); }
-            public override HttpRequestBase Request { get { return peticion; } }
+            var v_contexto = new ContextoPrueba();
+            v_contexto.Formulario.Add(p_formulario);
+            return new ControllerContext { HttpContext = v_contexto };
         }
     }
 }

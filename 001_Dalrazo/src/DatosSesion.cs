@@ -4,6 +4,8 @@ using CTI.Utilities.Log;
 using Dalrazo.b2b.models;
 using BCb2b;
 using AMC.B2B.Models;
+using Dalrazo.B2B.BaseController.Models;
+using Dalrazo.B2B.BaseController.Repository;
 using System.Data;
 using System.Configuration;
 
@@ -349,8 +351,8 @@ class DatosSesion : IDisposable
         datosAplicacion.GRUPO = ConfigurationManager.AppSettings["grupo"];
         datosAplicacion.EMPRESA = ConfigurationManager.AppSettings["empresa"];
         datosAplicacion.TIPO_VC = ConfigurationManager.AppSettings["venta"];
-        IUSRNOMRepository usrNomRepository = new USRNOMRepository(conexion, datosAplicacion);
-        USRNOM usr = usrNomRepository.getUsuario(pUsuLogueado);
+        IUSRNOMRepository usrNomRepository = new USRNOMRepository(conexion);
+        USRNOM usr = usrNomRepository.getUsuario(datosAplicacion.GRUPO, datosAplicacion.EMPRESA, pUsuLogueado);
         pUser = "";
         pPassword = "";
         if (usr.COD != null)

@@ -4,7 +4,7 @@
 //  - "User Id=..;Password=..;Data Source=host:port/database" becomes an Npgsql connection string;
 //  - a stored procedure PKG.FUNC(args) runs as SELECT * FROM pkg.func(input args): the row's columns
 //    are, in order, the return value, the OUT / IN OUT values and a trailing REF CURSOR's name;
-//  - SQL text takes its parameters at the '?' markers, in order;
+//  - SQL text takes its parameters at the '?' markers, in order; as in Oracle, '' binds as NULL;
 //  - rows are read whole before the call returns, so several readers may be walked at once.
 using System;
 using System.Collections;
@@ -302,9 +302,13 @@ namespace Oracle.ManagedDataAccess.Client
             return new NpgsqlCommand(p_sql, ((OracleConnection)Connection).Conexion, Transaction == null ? null : ((OracleTransaction)Transaction).Transaccion);
         }
 
+        /// <summary>
+        /// As in Oracle, a zero-length string is NULL.
+        /// </summary>
         private static void Anadir(NpgsqlCommand p_comando, OracleParameter p_parametro)
         {
-            var v_parametro = new NpgsqlParameter("p" + p_comando.Parameters.Count, p_parametro.Value ?? DBNull.Value);
+            var v_valor = p_parametro.Value == null || "".Equals(p_parametro.Value) ? DBNull.Value : p_parametro.Value;
+            var v_parametro = new NpgsqlParameter("p" + p_comando.Parameters.Count, v_valor);
             if (p_parametro.ConDbType)
             {
                 v_parametro.DbType = p_parametro.DbType;

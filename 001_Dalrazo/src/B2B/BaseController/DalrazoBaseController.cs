@@ -221,7 +221,7 @@ namespace Dalrazo.B2B.BaseController
                 Session["idioma_dalrazo"] = System.Configuration.ConfigurationManager.AppSettings[value];
                 return Json(new
                 {
-                    success = false,
+                    success = true,
                     message = string.Empty
                 }, JsonRequestBehavior.AllowGet);
             }
@@ -240,7 +240,7 @@ namespace Dalrazo.B2B.BaseController
             var clientes = new ArrayList();
             var cliente = new ggclipr();
 
-            if (p_criterios.Opcion == OpcionesBusquedaLov.Ninguno && string.IsNullOrEmpty(p_criterios.Busqueda))
+            if (p_criterios.Opcion == Opcion.ObtenerPagina && string.IsNullOrEmpty(p_criterios.Busqueda))
             {
                 p_criterios = new CriteriosLov(p_criterios.Opcion, busqueda, p_criterios.Pagina, p_criterios.Fila);
             }
@@ -266,7 +266,7 @@ namespace Dalrazo.B2B.BaseController
             var rsocial = new ArrayList();
             var v_rsocial = new CRSOCIAL();
 
-            if (p_criterios.Opcion == OpcionesBusquedaLov.Ninguno && string.IsNullOrEmpty(p_criterios.Busqueda))
+            if (p_criterios.Opcion == Opcion.ObtenerPagina && string.IsNullOrEmpty(p_criterios.Busqueda))
             {
                 p_criterios = new CriteriosLov(p_criterios.Opcion, busqueda, p_criterios.Pagina, p_criterios.Fila);
             }
@@ -289,7 +289,7 @@ namespace Dalrazo.B2B.BaseController
             var articulos = new ArrayList();
             var articulo = new gaart();
 
-            if (criterios.Opcion == OpcionesBusquedaLov.Ninguno && string.IsNullOrEmpty(criterios.Busqueda))
+            if (criterios.Opcion == Opcion.ObtenerPagina && string.IsNullOrEmpty(criterios.Busqueda))
             {
                 criterios = new CriteriosLov(criterios.Opcion, busqueda, criterios.Pagina, criterios.Fila);
             }
@@ -315,7 +315,7 @@ namespace Dalrazo.B2B.BaseController
             var articulos = new ArrayList();
             var articulo = new gaart();
 
-            if (criterios.Opcion == OpcionesBusquedaLov.Ninguno && string.IsNullOrEmpty(criterios.Busqueda))
+            if (criterios.Opcion == Opcion.ObtenerPagina && string.IsNullOrEmpty(criterios.Busqueda))
             {
                 criterios = new CriteriosLov(criterios.Opcion, busqueda, criterios.Pagina, criterios.Fila);
             }

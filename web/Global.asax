@@ -1,0 +1,1 @@
+<%@ Application Codebehind="Global.asax.cs" Inherits="Dalrazo.Web.MvcApplication" Language="C#" %>
