@@ -1,3 +1,4 @@
+using Dalrazo.B2B.BaseController;
 using Dalrazo.Bd;
 using Dalrazo.b2b.models;
 using System;
@@ -34,25 +35,13 @@ namespace Dalrazo.TiposDocumentos
 
 
                 //Pasamos los valores de la lista a string                       
-                if (vTiposDoc.TiposOferta.Count > 1)
-                {
-                    vTiposDoc.TiposOfertaStr = string.Join(",", vTiposDoc.TiposOferta.Select(x => x.CODIGO)).Remove(0, 1);
-                }
+                vTiposDoc.TiposOfertaStr = string.Join(",", vTiposDoc.TiposOferta.Where(x => x.CODIGO != "").Select(x => x.CODIGO));
 
-                if (vTiposDoc.TiposPedido.Count > 1)
-                {
-                    vTiposDoc.TiposPedidoStr = string.Join(",", vTiposDoc.TiposPedido.Select(x => x.CODIGO)).Remove(0, 1);
-                }
+                vTiposDoc.TiposPedidoStr = string.Join(",", vTiposDoc.TiposPedido.Where(x => x.CODIGO != "").Select(x => x.CODIGO));
 
-                if (vTiposDoc.TiposAlbaran.Count > 1)
-                {
-                    vTiposDoc.TiposAlbaranStr = string.Join(",", vTiposDoc.TiposAlbaran.Select(x => x.CODIGO)).Remove(0, 1);
-                }
+                vTiposDoc.TiposAlbaranStr = string.Join(",", vTiposDoc.TiposAlbaran.Where(x => x.CODIGO != "").Select(x => x.CODIGO));
 
-                if (vTiposDoc.TiposFactura.Count > 1)
-                {
-                    vTiposDoc.TiposFacturaStr = string.Join(",", vTiposDoc.TiposFactura.Select(x => x.CODIGO)).Remove(0, 1);
-                }
+                vTiposDoc.TiposFacturaStr = string.Join(",", vTiposDoc.TiposFactura.Where(x => x.CODIGO != "").Select(x => x.CODIGO));
             }
 
             return vTiposDoc;
@@ -88,7 +77,7 @@ namespace Dalrazo.TiposDocumentos
 
             string vModoVisualizacion = "";
 
-            using (var conn = ConexionOleDb.Conectar(vUsrBd, vPassBd, vDb))
+            using (var conn = ConexionBd.Conectar(vUsrBd, vPassBd, vDb))
             {
                 try
                 {
@@ -393,7 +382,7 @@ namespace Dalrazo.TiposDocumentos
         {
             List<IGgxxxtip> vDevolver = new List<IGgxxxtip>();
 
-            using (var conn = ConexionOleDb.Conectar(vUsrBd, vPassBd, vDb))
+            using (var conn = ConexionBd.Conectar(vUsrBd, vPassBd, vDb))
             {
                 try
                 {
@@ -427,7 +416,7 @@ namespace Dalrazo.TiposDocumentos
         private string getValorDeParametro(String pEmpgrupoCod, String pEmpCod, String pParam)
         {
             String vRetorno = "";
-            using (var conn = ConexionOleDb.Conectar(vUsrBd, vPassBd, vDb))
+            using (var conn = ConexionBd.Conectar(vUsrBd, vPassBd, vDb))
             {
                 try
                 {                    
@@ -488,12 +477,12 @@ namespace Dalrazo.TiposDocumentos
                 vDescripcionIdioma = getTraduccionTipoDoc(pTipo, pSerieDoc, pIdioma);
 
                 //Si no hay descripción en el idioma recibido, buscamos en inglés
-                if(vDescripcionIdioma == "")
+                if(String.IsNullOrEmpty(vDescripcionIdioma))
                 {
                     vDescripcionIdioma = getTraduccionTipoDoc(pTipo, pSerieDoc, "ING");
 
                     //Si no hay descripción en inglés probamos en castellano
-                    if (vDescripcionIdioma == "")
+                    if (String.IsNullOrEmpty(vDescripcionIdioma))
                     {
                         vDescripcionIdioma = getTraduccionTipoDoc(pTipo, pSerieDoc, "CAS");
                     }
@@ -509,7 +498,7 @@ namespace Dalrazo.TiposDocumentos
             String vTipVc = ConfigurationManager.AppSettings["venta"];
             string vTraduccion = "";
 
-            using (var conn = ConexionOleDb.Conectar(vUsrBd, vPassBd, vDb))
+            using (var conn = ConexionBd.Conectar(vUsrBd, vPassBd, vDb))
             {
                 // A null connection is reported here, outside the try, so it is not wrapped as
                 // "ERROR getTraduccionTipoDoc".

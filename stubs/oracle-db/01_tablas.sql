@@ -100,3 +100,14 @@ CREATE TABLE gaartcli (
     empgrupo_cod varchar(10), emp_cod varchar(10), tip_vc varchar(2), ggclipr_cod integer,
     gaart_cod varchar(20), descrip varchar(100)
 );
+
+-- Document headers (offers, orders, delivery notes, invoices) and their series.
+CREATE TABLE ggofecab (empgrupo_cod varchar(10), emp_cod varchar(10), tip_vc varchar(2), ggofetip_cod varchar(10), ggclipr_cod integer, gvagente_cod integer);
+CREATE TABLE ggpedcab (empgrupo_cod varchar(10), emp_cod varchar(10), tip_vc varchar(2), ggpedtip_cod varchar(10), ggclipr_cod integer, gvagente_cod integer);
+CREATE TABLE ggalbcab (empgrupo_cod varchar(10), emp_cod varchar(10), tip_vc varchar(2), ggalbtip_cod varchar(10), ggclipr_cod integer, gvagente_cod integer);
+CREATE TABLE facturas (emp_empgrupo_cod varchar(10), emp_cod varchar(10), tip_vc varchar(2), factutipo_cod varchar(10), ggclipr_cod integer, gvagente_cod integer);
+
+CREATE TABLE ggofetip (empgrupo_cod varchar(10), tip_vc varchar(2), cod varchar(10), descrip varchar(100));
+CREATE TABLE ggpedtip (empgrupo_cod varchar(10), tip_vc varchar(2), cod varchar(10), descrip varchar(100));
+CREATE TABLE ggalbtip (empgrupo_cod varchar(10), tip_vc varchar(2), cod varchar(10), descrip varchar(100));
+CREATE TABLE factutipo (tip_vc varchar(2), cod varchar(10), descrip varchar(100));

@@ -58,3 +58,31 @@ INSERT INTO gaartclasi SELECT '01', cod, 'PUBLICO', 'S' FROM gaart WHERE cod <> 
 INSERT INTO gaartclasi VALUES ('01', 'A007', 'PUBLICO', 'N');
 INSERT INTO gaartobs VALUES ('01', 'A001', 'IDI', 'ING', 'Hex bolt M6'), ('01', 'A002', 'IDI', 'ING', 'Lock nut M6');
 INSERT INTO gaartcli VALUES ('01', '001', 'V', 100, 'A001', 'Tornillo cliente norte');
+
+-- Document series: offers OF1-OF4 (OFX excluded by parameter), orders, delivery notes, invoices.
+INSERT INTO ggofetip VALUES ('01', 'V', 'OF1', 'Oferta serie 1'), ('01', 'V', 'OF2', 'Oferta serie 2'),
+    ('01', 'V', 'OF3', 'Oferta serie 3'), ('01', 'V', 'OF4', 'Oferta serie 4'), ('01', 'V', 'OFX', 'Oferta interna');
+INSERT INTO ggpedtip VALUES ('01', 'V', 'PE1', 'Pedido serie 1'), ('01', 'V', 'PE2', 'Pedido serie 2');
+INSERT INTO ggalbtip VALUES ('01', 'V', 'AL1', 'Albarán serie 1');
+INSERT INTO factutipo VALUES ('V', 'FA', 'Factura A'), ('V', 'FB', 'Factura B');
+INSERT INTO traducciones VALUES
+    ('GGOFETIP', 'DESCRIP', 'CAS', '01|V|OF1', 'Oferta serie 1'), ('GGOFETIP', 'DESCRIP', 'ING', '01|V|OF1', 'Offer series 1'),
+    ('GGOFETIP', 'DESCRIP', 'CAS', '01|V|OF2', 'Oferta serie 2'), ('GGOFETIP', 'DESCRIP', 'ING', '01|V|OF3', 'Offer series 3'),
+    ('GGOFETIP', 'DESCRIP', 'CAS', '01|V|OF4', 'Oferta serie 4'),
+    ('GGPEDTIP', 'DESCRIP', 'CAS', '01|V|PE1', 'Pedido serie 1'), ('GGPEDTIP', 'DESCRIP', 'CAS', '01|V|PE2', 'Pedido serie 2'),
+    ('GGALBTIP', 'DESCRIP', 'CAS', '01|V|AL1', 'Albarán serie 1'),
+    ('FACTUTIPO', 'DESCRIP', 'CAS', 'V|FA', 'Factura A'), ('FACTUTIPO', 'DESCRIP', 'CAS', 'V|FB', 'Factura B');
+
+-- Client 101 has no agent: its own documents; 102 is linked to agent 7 in GVCLIAGE; 100 is agent 7's.
+INSERT INTO ggofecab VALUES ('01', '001', 'V', 'OF1', 101, NULL), ('01', '001', 'V', 'OF2', 101, NULL),
+    ('01', '001', 'V', 'OFX', 101, NULL), ('01', '001', 'V', 'OF3', 100, 7), ('01', '001', 'V', 'OF4', 102, 8);
+INSERT INTO ggpedcab VALUES ('01', '001', 'V', 'PE1', 101, NULL), ('01', '001', 'V', 'PE2', 100, 7);
+INSERT INTO ggalbcab VALUES ('01', '001', 'V', 'AL1', 101, NULL);
+INSERT INTO facturas VALUES ('01', '001', 'V', 'FA', 101, NULL), ('01', '001', 'V', 'FB', 101, NULL), ('01', '001', 'V', 'FA', 100, 7);
+
+-- Display mode of the series (1: parameter lists, 2: documents) and the lists.
+INSERT INTO b2b_param VALUES
+    ('01', '001', 'V', 'B2B_SERIES_DOCUM', '2'),
+    ('01', '001', 'V', 'B2B_OFER_VISUALIZAR', 'OF1,OF2,OF3'), ('01', '001', 'V', 'B2B_OFER_VISUALIZAR_EXC', 'OFX'),
+    ('01', '001', 'V', 'B2B_PED_VISUALIZAR', 'PE1'), ('01', '001', 'V', 'B2B_ALB_VISUALIZAR', 'AL1'),
+    ('01', '001', 'V', 'B2B_FAC_VISUALIZAR', 'FA,FB');
