@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
@@ -76,6 +77,7 @@ namespace Dalrazo.Tests
         public void Expirado_MuestraLaVista()
         {
             Assert.Contains("La sesión ha expirado", Texto(Iniciar().GetAsync("/Inicio/Expirado").Result));
+            Assert.Contains("La sesión ha expirado", Texto(Iniciar("usuario=JPEREZ&perfil=CL&cliente=100").GetAsync("/Inicio/Expirado").Result));
         }
 
         [Fact]
@@ -100,6 +102,18 @@ namespace Dalrazo.Tests
             Assert.Equal(new[] { "100|Ferretería Norte", "Página 1 de 1" }, Pagina(Enviar(v_cliente, v_url, "campo-busqueda", "NORTE")));
             Assert.Equal(new[] { "102|Construcciones Este", "Página 1 de 1" }, Pagina(Enviar(v_cliente, v_url + "&busqueda=este")));
             Assert.Contains("class=\"resaltada\"", Texto(Enviar(v_cliente, v_url, "fila-resaltada", "3")).Split(new[] { "<tr data-id" }, 0)[3]);
+
+            var v_vistaAplicacion = Path.Combine(sitio.Carpeta, "Views", "Shared", "=Lov.cshtml");
+            File.WriteAllText(v_vistaAplicacion, "Vista de la aplicación");
+            try
+            {
+                sitio.Reiniciar();
+                Assert.Contains("name=\"campo-busqueda\"", Texto(Enviar(Iniciar(), v_url, "opcion", "lov")));
+            }
+            finally
+            {
+                File.Delete(v_vistaAplicacion);
+            }
         }
 
         [Fact]
@@ -187,7 +201,7 @@ namespace Dalrazo.Tests
             Assert.Equal(HttpStatusCode.Unauthorized, v_sinSesion.SendAsync(v_ajax).Result.StatusCode);
 
             var v_sinCliente = sitio.Cliente();
-            v_sinCliente.GetAsync("/Inicio/Expirado?usuario=SUPER&perfil=SVT&idioma=es-ES").Wait();
+            Assert.Equal("/Ventas/BusquedaClientes.aspx", Destino(v_sinCliente.GetAsync("/Inicio/Expirado?usuario=SUPER&perfil=SVT&idioma=es-ES").Result));
             var v_ajaxSinCliente = new HttpRequestMessage(HttpMethod.Get, "/Inicio/ObtenerGaunitipNDecim?pGaunitip=KG");
             v_ajaxSinCliente.Headers.Add("X-Requested-With", "XMLHttpRequest");
             Assert.Equal(402, (int)v_sinCliente.SendAsync(v_ajaxSinCliente).Result.StatusCode);

@@ -1,9 +1,13 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Configuration;
 using System.Data;
 using System.Linq;
+using System.Reflection.Emit;
 using Dalrazo.B2B.BaseController;
+using Dalrazo.B2B.BaseController.Bd.Expresiones;
+using Dalrazo.B2B.BaseController.Bd.Sentencias;
 using Dalrazo.B2B.BaseController.Models;
 using Dalrazo.TiposDocumentos;
 using Xunit;
@@ -15,6 +19,9 @@ namespace Dalrazo.Tests
 
     [Nombre("PRUEBAS_PKG.DIVIDIR")]
     public delegate int Dividir(IDbTransaction p_transaccion, int p_a, int p_b, out int p_resto);
+
+    [Nombre("PRUEBAS_PKG.DIVIDIR")]
+    public delegate int DividirRestoPrimero(IDbTransaction p_transaccion, out int p_resto, int p_a, int p_b);
 
     [Nombre("PRUEBAS_PKG.FILAS")]
     public delegate IEnumerable<IFila> Filas(IDbTransaction p_transaccion, string p_desde);
@@ -47,6 +54,8 @@ namespace Dalrazo.Tests
             Assert.Equal(7, UtilidadesBd.Ejecutar(v_conexion, t => Funcion.Crear<Sumar>(v_conexion)(t, 3, 4)));
             Assert.Equal(3, UtilidadesBd.Ejecutar(v_conexion, t => Funcion.Crear<Dividir>(v_conexion)(t, 17, 5, out v_resto)));
             Assert.Equal(2, v_resto);
+            Assert.Equal(4, UtilidadesBd.Ejecutar(v_conexion, t => Funcion.Crear<DividirRestoPrimero>(v_conexion)(t, out v_resto, 9, 2)));
+            Assert.Equal(1, v_resto);
         }
 
         [Fact]
@@ -58,6 +67,41 @@ namespace Dalrazo.Tests
 
             Assert.Equal(new[] { "B", "C" }, v_filas.Select(f => f.COD));
             Assert.Equal(new decimal?[] { null, 3m }, v_filas.Select(f => f.CANTIDAD));
+            Assert.Throws<NotSupportedException>(() => UtilidadesBd.Ejecutar(v_conexion, t => ((IEnumerable)Funcion.Crear<Filas>(v_conexion)(t, "B")).GetEnumerator()));
+        }
+
+        [Fact]
+        public void CrearYCrearSql_DelMismoTipoDeDelegado()
+        {
+            var v_conexion = Conectar();
+
+            Assert.Equal(new[] { "C" }, UtilidadesBd.Ejecutar(v_conexion, t => Funcion.CrearSql<Filas>(v_conexion)(t, "SELECT cod, cantidad FROM pruebas_filas WHERE cod > 'B'").Select(f => f.COD).ToList()));
+            Assert.Equal(new[] { "B", "C" }, UtilidadesBd.Ejecutar(v_conexion, t => Funcion.Crear<Filas>(v_conexion)(t, "B").Select(f => f.COD).ToList()));
+        }
+
+        [Fact]
+        public void Generador_SiNoYValorNuloDeLaBd()
+        {
+            var v_parametro = Expresion.Parametro(0, "p_valor", typeof(int), Direccion.Entrada, null);
+            var v_si = Generar<int, int>(c => Sentencia.Luego(Sentencia.Si(v_parametro, Sentencia.Return(Expresion.Entero(2))), Sentencia.Return(Expresion.No(v_parametro))).Generar(c));
+            Assert.Equal(2, v_si(1));
+            Assert.Equal(1, v_si(0));
+
+            var v_convertir = Generar<object, int?>(c =>
+            {
+                c.Emit(OpCodes.Ldarg_0);
+                Sentencia.ConvertirValorBd<int>(null, typeof(Convert).GetMethod("ToInt32", new[] { typeof(object) })).Generar(c);
+                c.Emit(OpCodes.Ret);
+            });
+            Assert.Null(v_convertir(DBNull.Value));
+            Assert.Equal(5, v_convertir(5m));
+        }
+
+        private static Func<T, TResultado> Generar<T, TResultado>(Action<ILGenerator> p_generar)
+        {
+            var v_metodo = new DynamicMethod("prueba", typeof(TResultado), new[] { typeof(T) }, typeof(FuncionTests).Module);
+            p_generar(v_metodo.GetILGenerator());
+            return (Func<T, TResultado>)v_metodo.CreateDelegate(typeof(Func<T, TResultado>));
         }
 
         [Fact]
@@ -73,6 +117,8 @@ namespace Dalrazo.Tests
             Assert.Equal(3, v_unidad.N_DECIM);
             Assert.Null(UtilidadesBd.Ejecutar(v_conexion, t => v_nulo(t).Single()).N_DECIM);
             Assert.Equal(new[] { "A1", "B2", "C3" }, UtilidadesBd.Ejecutar(v_conexion, t => v_registros(t).Select(r => (string)r["COD"] + r.GetValue(1)).ToList()));
+            var v_correo = Funcion.CrearSql<IEnumerable<IDataRecord>>(v_conexion, () => "SELECT 'ventas@dalrazo.example' AS correo FROM dual", null);
+            Assert.Equal("ventas@dalrazo.example", UtilidadesBd.Ejecutar(v_conexion, t => v_correo(t).Select(r => (string)r[0]).Single()));
         }
 
         [Fact]

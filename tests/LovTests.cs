@@ -67,6 +67,7 @@ namespace Dalrazo.Tests
         [InlineData("cliente 1", 11)]
         [InlineData("CLIENTE 1_", 10)]
         [InlineData("te%9", 2)]
+        [InlineData("%9", 2)]
         [InlineData("zz", 0)]
         public void Busqueda_OracleLikeEnCualquierColumna(string p_busqueda, int p_esperadas)
         {

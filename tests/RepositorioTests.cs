@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Web.Mvc;
 using Dalrazo.B2B.BaseController.Models;
 using Dalrazo.B2B.BaseController.Repository;
 using Xunit;
@@ -26,6 +27,19 @@ namespace Dalrazo.Tests
             Assert.Null(v_sinDatos.TIPFACTALB);
 
             Assert.Null(v_repositorio.getCliente("01", "V", null).COD);
+            Assert.Equal(100, v_repositorio.getCliente(Peticion("cliente", "100"), "01", "V").COD);
+            Assert.Null(v_repositorio.getCliente(Peticion("cliente", "X"), "01", "V").COD);
+            Assert.Null(v_repositorio.getCliente(Peticion(), "01", "V").COD);
+        }
+
+        private static ActionExecutedContext Peticion(params string[] p_claveValor)
+        {
+            var v_contexto = new ContextoPrueba();
+            for (int v_indice = 0; v_indice < p_claveValor.Length; v_indice += 2)
+            {
+                v_contexto.Consulta.Add(p_claveValor[v_indice], p_claveValor[v_indice + 1]);
+            }
+            return new ActionExecutedContext { HttpContext = v_contexto };
         }
 
         [Fact]
@@ -38,6 +52,8 @@ namespace Dalrazo.Tests
             Assert.Equal(500, v_agente.GGCLIPR_PROV);
             Assert.Equal(2.5, v_agente.PJ_REPJEFE);
             Assert.Equal(100, v_agente.I_LIQFIJA);
+            Assert.Null(new GVAGENTERepository(FuncionTests.Conectar()).getAgente(Peticion("agente", "X"), "01").COD);
+            Assert.Null(new GVAGENTERepository(FuncionTests.Conectar()).getAgente(Peticion(), "01").COD);
         }
 
         [Fact]
@@ -49,6 +65,7 @@ namespace Dalrazo.Tests
             Assert.Equal("Juan Pérez", v_usuario.NOMBRE);
             Assert.Equal("jperez@dalrazo.example", v_usuario.E_MAIL);
             Assert.Null(new USRNOMRepository(FuncionTests.Conectar()).getUsuario("01", "001", "").COD);
+            Assert.Null(new USRNOMRepository(FuncionTests.Conectar()).getUsuario(Peticion(), "01", "001").COD);
         }
 
         [Fact]

@@ -27,6 +27,16 @@ namespace Dalrazo.Tests
             Ejecutar("servir");
         }
 
+        public string Carpeta
+        {
+            get { return Path.GetDirectoryName(script); }
+        }
+
+        public void Reiniciar()
+        {
+            Ejecutar("servir");
+        }
+
         public HttpClient Cliente()
         {
             var v_manejador = new HttpClientHandler { CookieContainer = new CookieContainer(), AllowAutoRedirect = false };

@@ -53,6 +53,7 @@ namespace Dalrazo.Tests
 
             Assert.Equal("OF3", v_tipos.Obtener(102, null, false, "CAS").TiposOfertaStr);
             Assert.Equal("OF4", v_tipos.Obtener(null, 8, true, "CAS").TiposOfertaStr);
+            Assert.Equal("OF4", v_tipos.Obtener(null, 8, false, "CAS").TiposOfertaStr);
             Assert.Equal("OF1,OF2,OF3", v_tipos.Obtener(null, null, true, "CAS").TiposOfertaStr);
         }
 

@@ -89,7 +89,7 @@ class DatosSesion : IDisposable
             if (context.Session["idioma"] == null)
             {
                 var idiomas = context.Request.UserLanguages;
-                context.Session.Add("idioma", idiomas[0]);
+                context.Session.Add("idioma", idiomas != null ? idiomas[0] : "es-ES");
             }
             context.Session.Add("idioma_dalrazo", ConfigurationManager.AppSettings[context.Session["idioma"].ToString()]);
 
@@ -247,7 +247,7 @@ class DatosSesion : IDisposable
     {
         string respuesta = "1";
         int? codCliente = ObtenerCodClienteSeleccionado();
-        if (codCliente != null && _context.Session["perfil_usuario"].ToString() == "CL")
+        if (codCliente != null && Convert.ToString(_context.Session["perfil_usuario"]) == "CL")
         {
             string codClasifyTipoClienteB2B = ConfigurationManager.AppSettings["CLASI_TIPOCLIB2B"];
             string gr = ConfigurationManager.AppSettings["grupo"];
@@ -389,9 +389,13 @@ class DatosSesion : IDisposable
             {
                 transaction.Rollback();
                 Log.Error(ex, "[BaseController.ObtenerPerfilBDUsuario] user = {usr}", pUser);
+                throw;
             }
-            transaction.Dispose();
-            conexion.Close();
+            finally
+            {
+                transaction.Dispose();
+                conexion.Close();
+            }
         }
         return respuesta;
     }

@@ -51,9 +51,8 @@ namespace Dalrazo.B2B.BaseController {
 					}
 
 					v_delegado = v_factoriaMetodos(v_clave.TipoDelegado, p_config);
-					// Crear and CrearSql share one cache but draw on different factory tables, so
-					// the same connection kind and delegate type asked for through both returns
-					// whichever delegate was stored first.
+					// Crear and CrearSql share one cache but draw on different factory tables; the
+					// key's Sql flag keeps their delegates apart.
 					cache.Add(v_clave, v_delegado);
 				}
 			}
@@ -90,7 +89,8 @@ namespace Dalrazo.B2B.BaseController {
 				ClaveCache v_clave = new ClaveCache() {
 					TipoConexion = v_tipoConexion,
 					TipoDelegado = typeof(T),
-					Traza = p_config.Traza
+					Traza = p_config.Traza,
+					Sql = true
 				};
 
 				if(!cache.TryGetValue(v_clave, out v_delegado)) {
@@ -129,12 +129,13 @@ namespace Dalrazo.B2B.BaseController {
 			// for the same key never build the delegate twice or collide on Add. The factory runs
 			// while the lock is held, so a slow factory holds up every other caller.
 			lock(cacheLock) {
-				// The key holds the connection kind, the delegate type and the config's Traza flag,
-				// so each config gets its own cached delegate.
+				// The key holds the connection kind, the delegate type, the config's Traza flag and
+				// the SQL factory table, so each config gets its own cached delegate.
 				ClaveCache v_clave = new ClaveCache() {
 					TipoConexion = v_tipoConexion,
 					TipoDelegado = p_tipoDelegado,
-					Traza = p_config.Traza
+					Traza = p_config.Traza,
+					Sql = true
 				};
 
 				if(!cache.TryGetValue(v_clave, out v_delegado)) {

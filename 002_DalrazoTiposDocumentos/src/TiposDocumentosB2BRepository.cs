@@ -265,7 +265,8 @@ namespace Dalrazo.TiposDocumentos
             }
             else if (vModoVisualizacion == ModoVisualizacion.Tipo2)
             {
-                String vSql = getSql(pTipoDoc, pTodosLosClientes, pIdioma);
+                // Without a customer, the series are those of the agent's documents.
+                String vSql = getSql(pTipoDoc, pTodosLosClientes || pGgcliprCod == null, pIdioma);
                 vSeries = getGgxxxtipDeSql(vGrupo, vEmpresa, vTipVc, pGvagenteCod, pGgcliprCod, vSql);
             }
 

@@ -157,7 +157,7 @@ namespace Dalrazo.B2B.BaseController
                     if (!String.IsNullOrEmpty(vUrl))
                     {
                         filterContext.HttpContext.Response.Clear();
-                        filterContext.HttpContext.Response.Redirect(vUrl, true);
+                        filterContext.Result = new RedirectResult(vUrl);
                         filterContext.HttpContext.Response.BufferOutput = false;
                     }
                 }

@@ -14,9 +14,9 @@ namespace Dalrazo.B2B.BaseController
     public class DalrazoException : Exception
     {
         /// <summary>
-        /// Cache of resource managers, keyed by the resource name taken from the function name. It
-        /// is a plain Dictionary with no locking, so concurrent calls to Crear can race on
-        /// TryGetValue and Add.
+        /// Cache of resource managers, keyed by the assembly name and the resource name taken from
+        /// the function name. Any read or write holds a lock on it, since Crear may run on several
+        /// requests at once.
         /// </summary>
         private static readonly Dictionary<string, ResourceManager> recursos
             = new Dictionary<string, ResourceManager>();
@@ -37,8 +37,7 @@ namespace Dalrazo.B2B.BaseController
         public DalrazoException(string p_mensaje, string p_funcion)
             : base(p_mensaje)
         {
-            // Only the message and the function name are set here; Recurso is never assigned in
-            // any constructor shown.
+            // Only the message and the function name are set here; Crear sets Recurso.
             Funcion = p_funcion;
         }
 
@@ -55,7 +54,21 @@ namespace Dalrazo.B2B.BaseController
         /// Constructor de deserialización
         /// </summary>
         protected DalrazoException(SerializationInfo p_info, StreamingContext p_contexto)
-            : base(p_info, p_contexto) { }
+            : base(p_info, p_contexto)
+        {
+            Funcion = p_info.GetString("Funcion");
+            Recurso = p_info.GetString("Recurso");
+        }
+
+        /// <summary>
+        /// Serializa también la función y el recurso
+        /// </summary>
+        public override void GetObjectData(SerializationInfo p_info, StreamingContext p_contexto)
+        {
+            base.GetObjectData(p_info, p_contexto);
+            p_info.AddValue("Funcion", Funcion);
+            p_info.AddValue("Recurso", Recurso);
+        }
 
         /// <summary>
         /// Crea una nueva excepción pudiendo scar el texto de un fichero de propiedades
@@ -73,17 +86,18 @@ namespace Dalrazo.B2B.BaseController
             {
                 return new DalrazoException(mensaje, p_funcion);
             }
-            // The manager is cached by resource name only, so the first assembly seen for a name
-            // is used for every later call with that name.
-            var nombreRecurso = ObtenerNombreRecurso(p_funcion);
+            // The manifest resource is looked up as "<assembly simple name>.<prefix of p_funcion>",
+            // which is also the cache key. For example, assembly "App" and function
+            // "Pedidos.Guardar" give "App.Pedidos".
+            var nombreRecurso = p_ensamblado.GetName().Name + "." + ObtenerNombreRecurso(p_funcion);
             ResourceManager manejador;
-            if (!recursos.TryGetValue(nombreRecurso, out manejador))
+            lock (recursos)
             {
-                // The manifest resource is looked up as "<assembly simple name>.<prefix of
-                // p_funcion>". For example, assembly "App" and function "Pedidos.Guardar" give
-                // "App.Pedidos".
-                manejador = new ResourceManager(p_ensamblado.GetName().Name + "." + nombreRecurso, p_ensamblado);
-                recursos.Add(nombreRecurso, manejador);
+                if (!recursos.TryGetValue(nombreRecurso, out manejador))
+                {
+                    manejador = new ResourceManager(nombreRecurso, p_ensamblado);
+                    recursos.Add(nombreRecurso, manejador);
+                }
             }
             try
             {
@@ -98,7 +112,7 @@ namespace Dalrazo.B2B.BaseController
             catch (MissingManifestResourceException)
             {
             }
-            return new DalrazoException(mensaje, p_funcion);
+            return new DalrazoException(mensaje, p_funcion) { Recurso = nombreRecurso };
         }
 
         private static string ObtenerNombreRecurso(string p_funcion)

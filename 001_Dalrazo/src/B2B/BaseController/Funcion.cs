@@ -173,6 +173,11 @@ namespace Dalrazo.B2B.BaseController
             public string TipoConexion;
             public Type TipoDelegado;
             public bool Traza;
+            /// <summary>
+            /// True for the delegates built from factoriasMetodosSql, so that Crear and CrearSql
+            /// never hand out each other's delegate for the same connection kind and delegate type.
+            /// </summary>
+            public bool Sql;
 
             /// <summary>
             /// Compara esta clave con otra
@@ -190,10 +195,10 @@ namespace Dalrazo.B2B.BaseController
 
                 ClaveCache v_otro = (ClaveCache)p_otro;
 
-                // Keys are equal only when the connection kind, the delegate type and the trace
-                // flag all match. The same delegate type can therefore be cached once with tracing
-                // and once without.
-                return string.Equals(TipoConexion, v_otro.TipoConexion) && (TipoDelegado == v_otro.TipoDelegado || object.Equals(TipoDelegado, v_otro.TipoDelegado)) && Traza == v_otro.Traza;
+                // Keys are equal only when the connection kind, the delegate type, the trace flag
+                // and the factory table all match. The same delegate type can therefore be cached
+                // once with tracing and once without.
+                return string.Equals(TipoConexion, v_otro.TipoConexion) && (TipoDelegado == v_otro.TipoDelegado || object.Equals(TipoDelegado, v_otro.TipoDelegado)) && Traza == v_otro.Traza && Sql == v_otro.Sql;
             }
 
             /// <summary>
@@ -205,7 +210,7 @@ namespace Dalrazo.B2B.BaseController
                 // The hash throws NullReferenceException if TipoConexion or TipoDelegado is null.
                 // Equals accepts nulls, so every key placed in the cache must have both fields
                 // set.
-                return TipoConexion.GetHashCode() ^ TipoDelegado.GetHashCode() ^ Traza.GetHashCode();
+                return TipoConexion.GetHashCode() ^ TipoDelegado.GetHashCode() ^ Traza.GetHashCode() ^ Sql.GetHashCode();
             }
         }
 

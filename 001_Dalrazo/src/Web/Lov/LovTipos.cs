@@ -286,7 +286,11 @@ namespace Dalrazo.Web.Lov
                 {
                     if (*p_patron == '%')
                     {
-                        p_patron++;
+                        // varios '%' seguidos equivalen a uno solo
+                        while (*p_patron == '%')
+                        {
+                            p_patron++;
+                        }
 
                         // el patron acaba en '%', hay match con el resto del texto
                         if (*p_patron == 0)

@@ -10,16 +10,16 @@ namespace Dalrazo.Web.Lov
 	{
 
 		/// <summary>
-		/// Module paths are appended after the standard Razor formats, so a same-named partial in
-		/// the application's usual folders is found first.
+		/// Only the module's paths are searched, so a same-named partial in the application's usual
+		/// folders is never used.
 		/// </summary>
 		public LovViewEngine()
 			: base()
 		{
 			//Localizaciones de las vistas parciales restringidas al módulo.
 
-			this.PartialViewLocationFormats = this.PartialViewLocationFormats.Concat
-				(new string[] { "~/Modulos/Lov/Views/Shared/{0}.cshtml", "~/Modulos/Lov/Views/Shared/{0}.vbhtml" }).ToArray();
+			this.PartialViewLocationFormats = new string[] { "~/Modulos/Lov/Views/Shared/{0}.cshtml", "~/Modulos/Lov/Views/Shared/{0}.vbhtml" };
+			this.AreaPartialViewLocationFormats = new string[0];
 		}
 	}
 }

@@ -594,6 +594,7 @@ namespace Dalrazo.TiposDocumentos.Bd.OleDb
                                 Sentencia.Asignacion(v_transaccion, Expresion.Campo(p_this, p_campos[0])).
                                     Luego(Sentencia.Asignacion(v_sql, Expresion.Campo(p_this, p_campos[1]))).
                                     Luego(Sentencia.Asignacion(v_comando, Expresion.Llamada(Expresion.Propiedad(v_transaccion, "Connection", typeof(IDbTransaction)), "CreateCommand", typeof(IDbConnection)))).
+                                    Luego(Sentencia.Asignacion(Expresion.Campo(p_this, p_comando), v_comando)).
                                     Luego(Sentencia.Asignacion(Expresion.Propiedad(v_comando, "Connection", typeof(IDbCommand)), Expresion.Propiedad(v_transaccion, "Connection", typeof(IDbTransaction)))).
                                     Luego(Sentencia.Asignacion(Expresion.Propiedad(v_comando, "Transaction", typeof(IDbCommand)), v_transaccion)).
                                     Luego(Sentencia.Asignacion(Expresion.Propiedad(v_comando, "CommandType", typeof(IDbCommand)), Expresion.Entero(1))).
@@ -608,7 +609,6 @@ namespace Dalrazo.TiposDocumentos.Bd.OleDb
                                             )
                                     ).
                                     Luego(Sentencia.Llamada(nameof(OleDbCommandExtensions.ConvertNamedParametersToPositionalParameters), typeof(OleDbCommandExtensions), v_comando)).
-                                    Luego(Sentencia.Asignacion(Expresion.Campo(p_this, p_comando), v_comando)).
                                     Luego(Sentencia.Asignacion(v_dataReader, Expresion.Llamada(v_comando, "ExecuteReader", typeof(IDbCommand)))).
                                     Luego(Sentencia.Asignacion(Expresion.Campo(p_this, p_dataReader), v_dataReader)).
                                     Luego(Sentencia.Asignacion(Expresion.Campo(p_this, p_estado), Expresion.Entero(1))),

@@ -23,7 +23,8 @@ namespace Dalrazo.B2B.BaseController.Repository
         /// <returns>Información de la GGCLIPR</returns>
         public GGCLIPR getCliente(ActionExecutedContext requestContext, string empgrupoCod, string tipVc)
         {
-            int? codCliente = int.Parse(requestContext.HttpContext.Request.QueryString["cliente"].ToString());
+            int v_codCliente;
+            int? codCliente = int.TryParse(requestContext.HttpContext.Request.QueryString["cliente"], out v_codCliente) ? v_codCliente : (int?)null;
             return getCliente(empgrupoCod, tipVc, codCliente);
         }
 

@@ -22,7 +22,8 @@ namespace Dalrazo.B2B.BaseController.Repository
         /// <returns>Información de la GVAGENTE</returns>
         public GVAGENTE getAgente(ActionExecutedContext requestContext, string empgrupoCod)
         {
-            int? codAgente = int.Parse(requestContext.HttpContext.Request.QueryString["agente"].ToString());
+            int v_codAgente;
+            int? codAgente = int.TryParse(requestContext.HttpContext.Request.QueryString["agente"], out v_codAgente) ? v_codAgente : (int?)null;
             return getAgente(empgrupoCod, codAgente);
         }
 

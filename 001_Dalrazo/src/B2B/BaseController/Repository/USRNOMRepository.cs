@@ -22,7 +22,7 @@ namespace Dalrazo.B2B.BaseController.Repository
         /// <returns>Información del USRNOM</returns>
         public USRNOM getUsuario(ActionExecutedContext requestContext, string empgrupoCod, string empCod)
         {
-            string usrnomCod = requestContext.HttpContext.Request.QueryString["usuario"].ToString();
+            string usrnomCod = requestContext.HttpContext.Request.QueryString["usuario"];
             return getUsuario(empgrupoCod, empCod, usrnomCod);
         }
 

@@ -47,12 +47,12 @@ namespace Dalrazo.B2B.BaseController.Bd.Expresiones
     }
 
     /// <summary>
-    /// Compares the value with 1 using ceq. The result is 1 only when the value equals 1, and 0
+    /// Compares the value with 0 using ceq. The result is 1 when the value is 0 (false), and 0
     /// otherwise.
     /// </summary>
     public static ValorIgual No(IExpresion p_valor)
     {
-      return new ValorIgual(p_valor, Entero(1));
+      return new ValorIgual(p_valor, Entero(0));
     }
 
     public static ValorInstanciaConstructor Instancia(Constructor p_constructor, params IExpresion[] p_parametros)

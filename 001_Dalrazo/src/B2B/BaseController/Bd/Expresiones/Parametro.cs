@@ -61,7 +61,7 @@ namespace Dalrazo.B2B.BaseController.Bd.Expresiones
         /// </summary>
         public void Obtener(ILGenerator p_codigo)
         {
-            p_codigo.Emit(OpCodes.Ldarg, Posicion);
+            p_codigo.Emit(OpCodes.Ldarg, (short)Posicion);
         }
 
         /// <summary>
@@ -71,7 +71,7 @@ namespace Dalrazo.B2B.BaseController.Bd.Expresiones
         /// </summary>
         public void Establecer(IExpresion p_valor, ILGenerator p_codigo)
         {
-            p_codigo.Emit(OpCodes.Ldarg, Posicion);
+            p_codigo.Emit(OpCodes.Ldarg, (short)Posicion);
             p_valor.Obtener(p_codigo);
             // Throws KeyNotFoundException at generation time for any Tipo not listed in
             // copiaValor.
@@ -89,7 +89,7 @@ namespace Dalrazo.B2B.BaseController.Bd.Expresiones
         /// </summary>
         public void ObtenerDireccion(ILGenerator p_codigo)
         {
-            p_codigo.Emit(OpCodes.Ldarga, Posicion);
+            p_codigo.Emit(OpCodes.Ldarga, (short)Posicion);
         }
 
         /// <summary>

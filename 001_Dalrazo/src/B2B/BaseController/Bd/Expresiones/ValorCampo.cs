@@ -50,9 +50,9 @@ namespace Dalrazo.B2B.BaseController.Bd.Expresiones
 
     public void ObtenerDireccion(ILGenerator p_codigo)
     {
-      // The link's value is loaded and then the field address is taken from it, so fields can be
-      // addressed through nested links.
-      enlace.Obtener(p_codigo);
+      // The link's address is loaded and then the field address is taken from it, so fields can be
+      // addressed through nested links, as in Obtener and Establecer.
+      enlace.ObtenerDireccion(p_codigo);
       p_codigo.Emit(OpCodes.Ldflda, campo.builder);
     }
     #endregion

@@ -18,9 +18,9 @@ namespace Dalrazo.B2B.BaseController.Bd.OleDb
                                                                   {
                                                                       var p = command.Parameters.OfType<IDbDataParameter>()
                                                                                      .FirstOrDefault(a => "@" + a.ParameterName == match.Groups[1].Value);
-                                                                      // A marker with no matching parameter still turns
-                                                                      // into "?" but adds no parameter, so the positional
-                                                                      // count can fall behind the markers.
+                                                                      // A marker with no matching parameter (a literal
+                                                                      // such as an e-mail address, "@@", a lone "@") is
+                                                                      // left as it is.
                                                                       if (p != null)
                                                                       {
                                                                           var count = newParameters.Count;
@@ -35,7 +35,7 @@ namespace Dalrazo.B2B.BaseController.Bd.OleDb
                                                                           newParameters.Add(np);
                                                                       }
 
-                                                                      return "?";
+                                                                      return p != null ? "?" : match.Value;
                                                                   });
 
             // Cleared only after the text is rewritten, because the lookup above reads the

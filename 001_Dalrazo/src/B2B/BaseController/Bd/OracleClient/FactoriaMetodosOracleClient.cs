@@ -184,6 +184,7 @@ namespace Dalrazo.B2B.BaseController.Bd.OracleClient
 						Sentencia.Luego(Sentencia.Luego(Sentencia.Luego(Sentencia.Luego(Sentencia.Luego(Sentencia.Luego(Sentencia.Luego(Sentencia.Luego(Sentencia.Luego(Sentencia.Luego(Sentencia.Luego(Sentencia.Luego(
 						Sentencia.Asignacion(v_transaccion,Expresion.Campo(self,p_campos[0])),
 						Sentencia.Asignacion(v_comando,Expresion.Llamada(Expresion.Propiedad(v_transaccion,"Connection",typeof(IDbTransaction)),"CreateCommand",typeof(IDbConnection)))),
+						Sentencia.Asignacion(Expresion.Campo(self,p_comando),v_comando)),
 						Sentencia.Asignacion(Expresion.Propiedad(v_comando,"Connection",typeof(IDbCommand)),Expresion.Propiedad(v_transaccion,"Connection",typeof(IDbTransaction)))),
 						Sentencia.Asignacion(Expresion.Propiedad(v_comando,"Transaction",typeof(IDbCommand)),v_transaccion)),
 						Sentencia.Asignacion(Expresion.Propiedad(v_comando,"CommandType",typeof(IDbCommand)),Expresion.Entero((int)CommandType.StoredProcedure))),
@@ -198,7 +199,6 @@ namespace Dalrazo.B2B.BaseController.Bd.OracleClient
 						Sentencia.Asignacion(Expresion.Propiedad(v_parametroDataReader,"OracleDbType",Type.GetType("Oracle.ManagedDataAccess.Client.OracleParameter,Oracle.ManagedDataAccess")),Expresion.Entero(121 /*OracleDbType.RefCursor*/))),
 						Sentencia.Asignacion(Expresion.Propiedad(v_parametroDataReader,"Direction",typeof(IDataParameter)),Expresion.Entero((int)ParameterDirection.Output))),
 						Sentencia.Llamada(v_coleccionParametros,"Add",typeof(IList),v_parametroDataReader)),
-						Sentencia.Asignacion(Expresion.Campo(self,p_comando),v_comando)),
 						p_parametros.Skip(1).Any(),
 						()=>Sentencia.Llamada("WriteLine",typeof(Trace),Expresion.Llamada("Format",typeof(string),
 							Expresion.Propiedad("InvariantCulture",typeof(CultureInfo)),
@@ -364,6 +364,7 @@ namespace Dalrazo.B2B.BaseController.Bd.OracleClient
 								Sentencia.Asignacion(v_transaccion,Expresion.Campo(self,p_campos[0])),
 								Sentencia.Asignacion(v_sql,Expresion.Campo(self,p_campos[1]))),
 								Sentencia.Asignacion(v_comando,Expresion.Llamada(Expresion.Propiedad(v_transaccion,"Connection",typeof(IDbTransaction)),"CreateCommand",typeof(IDbConnection)))),
+								Sentencia.Asignacion(Expresion.Campo(self,p_comando),v_comando)),
 								Sentencia.Asignacion(Expresion.Propiedad(v_comando,"Connection",typeof(IDbCommand)),Expresion.Propiedad(v_transaccion,"Connection",typeof(IDbTransaction)))),
 								Sentencia.Asignacion(Expresion.Propiedad(v_comando,"Transaction",typeof(IDbCommand)),v_transaccion)),
 								Sentencia.Asignacion(Expresion.Propiedad(v_comando,"CommandType",typeof(IDbCommand)),Expresion.Entero((int)CommandType.Text))),
@@ -376,7 +377,6 @@ namespace Dalrazo.B2B.BaseController.Bd.OracleClient
 									DescriptorTipo.InicializacionParametroBd(p_parametro.Descriptor,p_parametro.ParametroBd,p_parametro.Parametro)),
 									Sentencia.Asignacion(Expresion.Propiedad(p_parametro.ParametroBd,"Value",typeof(IDataParameter)),p_parametro.Descriptor.ComoValorBd(Expresion.Campo(self,p_parametro.Campo)))))),
 								Sentencia.Llamada("ConvertNamedParametersToPositionalParameters",typeof(OleDbCommandExtensions),v_comando)),
-								Sentencia.Asignacion(Expresion.Campo(self,p_comando),v_comando)),
 							p_parametros.Skip(1).Any(),
 							()=>Sentencia.Llamada("WriteLine",typeof(Trace),Expresion.Llamada("Format",typeof(string),
 								Expresion.Propiedad("InvariantCulture",typeof(CultureInfo)),
@@ -441,6 +441,8 @@ namespace Dalrazo.B2B.BaseController.Bd.OracleClient
 			var v_comando=new Variable(typeof(IDbCommand));
 			var v_coleccionParametros=new Variable(typeof(IDataParameterCollection));
 			var v_crono=new Variable(typeof(Stopwatch));
+			// Posición en la traza del valor de un parámetro: solo se pasan los valores de los parámetros de entrada.
+			Func<int,string> v_marcador=p_indice=>"{"+v_parametros.Take(p_indice).Count(p_anterior=>p_anterior.Parametro.DeEntrada||p_anterior.Parametro.DeEntradaSalida)+"}";
 			var v_cuerpo=new Func<This,ISentencia>(self=>Sentencia.Luego(
 				Sentencia.LuegoSi(
 				Sentencia.LuegoSi(
@@ -452,8 +454,8 @@ namespace Dalrazo.B2B.BaseController.Bd.OracleClient
 					Expresion.Propiedad("InvariantCulture",typeof(CultureInfo)),
 					Expresion.Texto(string.Format(">>> {0}({1})",p_nombreFuncion,v_parametros.Select((p_parametro,p_indice)=>
 						!p_parametro.Parametro.DeSalida&&!p_parametro.Parametro.DeEntradaSalida
-							?string.Format(p_parametro.Descriptor.FormatoLiteral,"{"+p_indice+"}")
-							:p_parametro.Parametro.Nombre+(p_parametro.Parametro.DeEntradaSalida?":="+string.Format(p_parametro.Descriptor.FormatoLiteral,"{"+p_indice+"}"):"")).Aggregate((p_acumulado,p_texto)=>p_acumulado+", "+p_texto))),
+							?string.Format(p_parametro.Descriptor.FormatoLiteral,v_marcador(p_indice))
+							:p_parametro.Parametro.Nombre+(p_parametro.Parametro.DeEntradaSalida?":="+string.Format(p_parametro.Descriptor.FormatoLiteral,v_marcador(p_indice)):"")).Aggregate((p_acumulado,p_texto)=>p_acumulado+", "+p_texto))),
 					Expresion.Array<object>(v_parametros.Where(p_parametro=>p_parametro.Parametro.DeEntrada||p_parametro.Parametro.DeEntradaSalida).Select(p_parametro=>p_parametro.Descriptor.ComoValorBd(p_parametro.Parametro)).ToArray())))),
 				!v_parametros.Any(),
 				()=>Sentencia.Llamada("WriteLine",typeof(Trace),Expresion.Texto(string.Format(">>> {0}()",p_nombreFuncion)))),

@@ -41,21 +41,20 @@ namespace Dalrazo.B2B.BaseController.Bd.Sentencias
             p_codigo.Emit(OpCodes.Brfalse_S, ifNull);
             p_codigo.Emit(OpCodes.Pop);
 
-            //Si es nulo se descarta y se carga el valor por defecto de T
-            var valorNullable = p_codigo.DeclareLocal(typeof(T));
-            // Initobj on a local gives default(T) without needing a constructor.
+            //Si es nulo se descarta y se carga un T? sin valor
+            var valorNullable = p_codigo.DeclareLocal(typeof(T?));
+            // Initobj on a local gives default(T?) without needing a constructor.
             p_codigo.Emit(OpCodes.Ldloca, valorNullable);
-            p_codigo.Emit(OpCodes.Initobj, typeof(T));
+            p_codigo.Emit(OpCodes.Initobj, typeof(T?));
             p_codigo.Emit(OpCodes.Ldloc, valorNullable);
             p_codigo.Emit(OpCodes.Br_S, endIfNull);
 
             //Si no es nulo se convierte con el metodo de conversion
             p_codigo.MarkLabel(ifNull);
             p_codigo.Emit(OpCodes.Call, metodo);
-            p_codigo.MarkLabel(endIfNull);
-            // Both branches arrive here with a T on the stack, which is wrapped in a T? through
-            // the T constructor.
+            // The converted T is wrapped in a T? through the T constructor.
             p_codigo.Emit(OpCodes.Newobj, typeof(T?).GetConstructor(new Type[] {typeof(T)}));
+            p_codigo.MarkLabel(endIfNull);
         }
 
         #endregion

@@ -37,8 +37,8 @@ namespace Dalrazo.B2B.BaseController.Bd.Sentencias
             {
                 var endIf = p_codigo.DefineLabel();
                 this.condicion.Obtener(p_codigo);
-                // Jumps past entonces when the condition is nonzero.
-                p_codigo.Emit(OpCodes.Brtrue, endIf);
+                // Jumps past entonces when the condition is zero.
+                p_codigo.Emit(OpCodes.Brfalse, endIf);
                 this.entonces.Generar(p_codigo);
                 p_codigo.MarkLabel(endIf);
                 return;

@@ -27,10 +27,9 @@ namespace Dalrazo.B2B.BaseController.Bd.Sentencias
         #region Interfaz Throw
 
         /// <summary>
-        /// The exception object itself must already be on the stack; the type is passed as the
-        /// operand.
+        /// Creates the exception with its parameterless constructor and throws it.
         /// </summary>
-        public void Generar(ILGenerator p_codigo) { p_codigo.Emit(OpCodes.Throw, excepcion); }
+        public void Generar(ILGenerator p_codigo) { p_codigo.Emit(OpCodes.Newobj, excepcion.GetConstructor(Type.EmptyTypes)); p_codigo.Emit(OpCodes.Throw); }
 
         #endregion
     }
