@@ -3,7 +3,7 @@
 # fastcgi-mono-server4 serving this folder.
 #   bash web/run.sh [start]   builds, prepares the stand-in database with the demo data, starts both servers
 #   bash web/run.sh servir    only (re)starts both servers (the tests use it)
-#   bash web/run.sh stop      stops both servers by their PIDs
+#   bash web/run.sh stop      stops both servers by their PIDs and waits until they have exited
 # Ports: DALRAZO_PUERTO (HTTP, 8080) and DALRAZO_PUERTO_FCGI (FastCGI, 9001).
 set -euo pipefail
 v_web=$(cd "$(dirname "$0")" && pwd)
@@ -14,8 +14,14 @@ v_puerto_fcgi=${DALRAZO_PUERTO_FCGI:-9001}
 parar() {
     for v_pid in "$v_ejecucion"/nginx.pid "$v_ejecucion"/fastcgi.pid; do
         if [ -f "$v_pid" ]; then
-            kill "$(cat "$v_pid")" 2>/dev/null || true
+            v_proceso=$(cat "$v_pid")
+            kill "$v_proceso" 2>/dev/null || true
             rm -f "$v_pid"
+            # Espera (30 s como mucho) a que termine, para que su puerto quede libre.
+            for v_intento in $(seq 1 300); do
+                kill -0 "$v_proceso" 2>/dev/null || break
+                sleep 0.1
+            done
         fi
     done
 }
