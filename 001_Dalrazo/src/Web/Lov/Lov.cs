@@ -1,81 +1,156 @@
 using System;
-using System.Web;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
 using Newtonsoft.Json;
-using System.Web.Mvc;
 
 namespace Dalrazo.Web.Lov
 {
-    public class CriteriosLovBinder : IModelBinder
+    public class Lov<T> : ILov, IEnumerable<IFila>, IEnumerable<Fila<T>>
     {
-        #region IModelBinder Members
 
-        public object BindModel(ControllerContext controllerContext, ModelBindingContext bindingContext)
+        #region Miembros de ILov
+
+        IColumna[] ILov.Columnas
         {
-            var v_form = controllerContext.HttpContext.Request.Form;
-            var v_busqueda = v_form["campo-busqueda"];
-            int v_pagina;
-            if (!int.TryParse(v_form["pagina-actual"], out v_pagina)) { v_pagina = 1; }
-            int v_fila;
-            if (!int.TryParse(v_form["fila-resaltada"], out v_fila)) { v_fila = 1; }
-            var v_opcion = string.IsNullOrEmpty(v_form["opcion"]) ? Opcion.ObtenerPagina : Opcion.ObtenerLov;
-            return new CriteriosLov(v_opcion, v_busqueda, v_pagina, v_fila);
+            get
+            {
+                return Columnas;
+            }
+        }
+
+        #endregion
+
+        public static IParteDefinicionLov<T> Columna(Func<DefinicionColumna<T>, IParteDefinicionColumna<T>> x)
+        {
+            DefinicionColumna<T> v_definicion_columna = new DefinicionColumna<T>();
+            var v_definicion = x(v_definicion_columna);
+            return new ColumnaLov<T>(null, v_definicion);
+        }
+
+        private Fila<T>[] filas;
+        public Columna<T>[] Columnas { get; private set; }
+        public Int32 PaginaActual { get; private set; }
+        public Int32 PaginasTotales { get; private set; }
+        public Int32 FilaResaltada { get; private set; }
+        public Func<T, Object> SelectorId { get; private set; }
+        public String Busqueda { get; private set; }
+
+        public String Vista
+        {
+            get;
+            private set;
+        }
+
+        public Lov(String p_busqueda, Columna<T>[] p_columnas, T[] p_modelos, Int32 p_filasPorPagina, Int32 p_paginaActual, Int32 p_filaResaltada, Func<T, Object> p_selectorId, String p_vista)
+        {
+            Busqueda = p_busqueda;
+            Columnas = p_columnas;
+            PaginaActual = p_paginaActual;
+            PaginasTotales = (Int32)Math.Ceiling((Decimal)p_modelos.Length / (Decimal)p_filasPorPagina);
+            FilaResaltada = p_filaResaltada;
+            filas = p_modelos.Skip((p_paginaActual - 1) * p_filasPorPagina)
+                                   .Take(p_filasPorPagina)
+                                   .Select(modelo => new Fila<T>(modelo))
+                                   .ToArray();
+            SelectorId = p_selectorId;
+            Vista = p_vista;
+        }
+
+        #region IEnumerable<Fila<T>> Members
+
+        public IEnumerator<Fila<T>> GetEnumerator()
+        {
+            return ((IEnumerable)filas).Cast<Fila<T>>().GetEnumerator();
+        }
+
+        #endregion
+
+        #region IEnumerable<Fila> Members
+
+        IEnumerator<IFila> IEnumerable<IFila>.GetEnumerator()
+        {
+            return this.GetEnumerator();
+        }
+
+        #endregion
+
+        #region IEnumerable Members
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
+
+        #endregion
+
+        #region ILov Members
+
+        String ILov.ObtenerIdFila(IFila p_fila)
+        {
+            return ObtenerIdFila((Fila<T>)p_fila);
+        }
+
+        public String ObtenerIdFila(Fila<T> p_fila)
+        {
+            return JsonConvert.SerializeObject(SelectorId(p_fila.Modelo));
         }
 
         #endregion
     }
 
-    public class CriteriosLov
+    public class Columna<T> : IColumna
     {
-        public CriteriosLov(Opcion p_opcion, String p_busqueda, Int32 p_pagina, Int32 p_fila)
+        #region Miembros de Columna
+        public String Titulo { get; private set; }
+        public Func<T, Object> Selector { get; private set; }
+        #endregion
+
+        public Columna(String p_titulo, Func<T, Object> p_selector)
         {
-            Opcion = p_opcion;
-            Busqueda = p_busqueda ?? "";
-            Pagina = p_pagina;
-            Fila = p_fila;
-        }
-
-        public String Busqueda { get; private set; }
-        public Int32 Pagina { get; private set; }
-        public Int32 Fila { get; private set; }
-        public Opcion Opcion { get; private set; }
-    }
-
-    #region UtilidadesColumnaLov
-
-    public static class UtilidadesColumnaLov
-    {
-        public static IParteDefinicionColumna<T> Titulo<T>(this IParteDefinicionColumna<T> p_anterior, String p_texto)
-        {
-            return new DefinicionColumnaTitulo<T>(p_anterior, p_texto);
+            Titulo = p_titulo;
+            Selector = p_selector;
         }
     }
 
-    public class DefinicionColumna<T>
+    public class Fila<T> : IFila
     {
-        public IParteDefinicionColumna<T> Selector(Func<T, Object> p_func)
+        private T modelo;
+
+        public Fila(T p_modelo)
         {
-            return new DefinicionColumnaSelector<T>(null, p_func);
+            modelo = p_modelo;
         }
+
+        #region Fila
+
+        public T Modelo
+        {
+            get
+            {
+                return modelo;
+            }
+        }
+
+        public Object ObtenerValor(Columna<T> p_columna)
+        {
+            return p_columna.Selector(modelo);
+        }
+
+        #endregion
+
+        #region IFila Members
+
+        object IFila.Modelo
+        {
+            get { return Modelo; }
+        }
+
+        object IFila.ObtenerValor(IColumna p_columna)
+        {
+            return ObtenerValor((Columna<T>)p_columna);
+        }
+
+        #endregion
     }
-
-    #endregion
-
-    #region UtilidadesLov
-
-    public static class UtilidadesLov
-    {
-        public static IParteDefinicionLov<T> Columna<T>(this IParteDefinicionLov<T> p_lov, Func<DefinicionColumna<T>, IParteDefinicionColumna<T>> x)
-        {
-            DefinicionColumna<T> v_definicion_columna = new DefinicionColumna<T>();
-            var v_definicion = x(v_definicion_columna);
-            return new ColumnaLov<T>(p_lov, v_definicion);
-        }
-
-        public static IdFilaLov<T> Id<T>(this IParteDefinicionLov<T> p_lov, Func<T, Object> p_selector)
-        {
-            return new IdFilaLov<T>(p_lov, p_selector);
-        }
-    }
-
-    #endregion
 }
