@@ -73,12 +73,12 @@ namespace Dalrazo.B2B.BaseController.Bd
 			// Resultado is not used here because constructors have no return type. Parametros null
 			// means no parameters.
 			builder = p_tipo.DefineConstructor(atributos, convencionLlamada, Parametros);
-			var constructor = builder.GetILGenerator();
-			var arg0 = Expresion.This(p_tipo);
+			var generador = builder.GetILGenerator();
+			var instancia = Expresion.This(p_tipo);
 			// The body must emit its own ret, because nothing is appended after it. Generar should
 			// also be called only once per constructor, since each call overwrites builder with a
 			// new definition.
-			cuerpo( arg0).Generar(constructor);
+			cuerpo(instancia).Generar(generador);
 			return builder;
 		}
 	}

@@ -54,15 +54,15 @@ namespace Dalrazo.B2B.BaseController.Bd
             var builder = p_tipo.DefineMethod(this.nombre, this.atributos, this.Resultado, tipos);
             var i = 1;
             foreach (
-                var metodoParamtro in
+                var parametro in
                 this.Parametros
                 )
             {
                 // Position 1 is the first parameter; 0 would be the return value. In maps to 1 and
                 // Out to 2, so an in/out parameter gets 3.
                 builder.DefineParameter(i,
-                    (ParameterAttributes)((metodoParamtro.DeEntrada ? 1 : 0) | (metodoParamtro.DeSalida ? 2 : 0)),
-                    metodoParamtro.Nombre);
+                    (ParameterAttributes)((parametro.DeEntrada ? 1 : 0) | (parametro.DeSalida ? 2 : 0)),
+                    parametro.Nombre);
                 i++;
             }
             var generador = builder.GetILGenerator();
@@ -75,7 +75,7 @@ namespace Dalrazo.B2B.BaseController.Bd
 
         #endregion
 
-        #region Mtodos implementados
+        #region Métodos implementados
 
         /// <summary>
         /// Wraps this method so that, once emitted, it is also registered as the implementation of

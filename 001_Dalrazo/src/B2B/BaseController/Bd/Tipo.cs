@@ -63,9 +63,9 @@ namespace Dalrazo.B2B.BaseController.Bd
         /// </summary>
         public void Generar()
         {
-            foreach (var tipo in constructores)
+            foreach (var constructor in constructores)
             {
-                tipo.Generar(builder);
+                constructor.Generar(builder);
             }
 
             foreach (var propiedad in propiedades)

@@ -33,19 +33,19 @@ namespace Dalrazo.B2B.BaseController.Bd.Expresiones
 
           // The array reference is kept in a local so it can be reloaded for every Stelem and once
           // more at the end as the result.
-          LocalBuilder persistentRef = p_codigo.DeclareLocal(typeof(T[]));
-          p_codigo.Emit(OpCodes.Stloc, persistentRef);
+          LocalBuilder array = p_codigo.DeclareLocal(typeof(T[]));
+          p_codigo.Emit(OpCodes.Stloc, array);
           int indice = 0;
           foreach (IExpresion valor in valores)
           {
-              p_codigo.Emit(OpCodes.Ldloc, persistentRef);
+              p_codigo.Emit(OpCodes.Ldloc, array);
               // Indexes start at 0 and follow the order of valores. For example, three values fill
               // slots 0, 1 and 2.
               p_codigo.Emit(OpCodes.Ldc_I4, indice++);
               valor.Obtener(p_codigo);
               p_codigo.Emit(OpCodes.Stelem, typeof(T));
           }
-          p_codigo.Emit(OpCodes.Ldloc, persistentRef);
+          p_codigo.Emit(OpCodes.Ldloc, array);
     }
     #endregion
   }

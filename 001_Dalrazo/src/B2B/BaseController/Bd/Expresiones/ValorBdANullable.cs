@@ -33,29 +33,29 @@ namespace Dalrazo.B2B.BaseController.Bd.Expresiones
       // This first evaluation is consumed by the DBNull comparison. The value is evaluated again
       // on the non-null path, so valor must give the same result each time.
       valor.Obtener(p_codigo);
-      Label getValue = p_codigo.DefineLabel();
-      Label readValue = p_codigo.DefineLabel();
+      Label conValor = p_codigo.DefineLabel();
+      Label fin = p_codigo.DefineLabel();
 
       p_codigo.Emit(OpCodes.Ldsfld, typeof(DBNull).GetField("Value"));
       p_codigo.Emit(OpCodes.Ceq);
-      p_codigo.Emit(OpCodes.Brfalse, getValue);
+      p_codigo.Emit(OpCodes.Brfalse, conValor);
 
       // A fresh local is declared on each emission. Initobj leaves it as an empty T?, with
       // HasValue false.
-      LocalBuilder persistentRef = p_codigo.DeclareLocal(typeof(Nullable<T>));
+      LocalBuilder vacio = p_codigo.DeclareLocal(typeof(Nullable<T>));
 
-      p_codigo.Emit(OpCodes.Ldloca, persistentRef);
+      p_codigo.Emit(OpCodes.Ldloca, vacio);
       p_codigo.Emit(OpCodes.Initobj, typeof(Nullable<T>));
 
-      p_codigo.Emit(OpCodes.Ldloc, persistentRef);
-      p_codigo.Emit(OpCodes.Br, readValue);
-      p_codigo.MarkLabel(getValue);
+      p_codigo.Emit(OpCodes.Ldloc, vacio);
+      p_codigo.Emit(OpCodes.Br, fin);
+      p_codigo.MarkLabel(conValor);
 
       valor.Obtener(p_codigo);
       // metodoConversion must be static, take what valor leaves on the stack, and return T.
       p_codigo.Emit(OpCodes.Call, metodoConversion);
       p_codigo.Emit(OpCodes.Newobj, typeof(Nullable<T>).GetConstructor(new[] { typeof(T) }));
-      p_codigo.MarkLabel(readValue);
+      p_codigo.MarkLabel(fin);
     }
     #endregion
   }
@@ -82,25 +82,25 @@ namespace Dalrazo.B2B.BaseController.Bd.Expresiones
     #region Miembros de IExpresion
     public void Obtener(ILGenerator p_codigo)
     {
-      Label pesimista = p_codigo.DefineLabel();
+      Label nulo = p_codigo.DefineLabel();
       Label fin = p_codigo.DefineLabel();
 
       // valor is emitted up to three times, so it must be cheap and free of side effects.
       valor.Obtener(p_codigo);
       p_codigo.Emit(OpCodes.Ldsfld, typeof(DBNull).GetField("Value"));
       p_codigo.Emit(OpCodes.Ceq);
-      p_codigo.Emit(OpCodes.Brtrue, pesimista);
+      p_codigo.Emit(OpCodes.Brtrue, nulo);
 
       valor.Obtener(p_codigo);
       // This check runs only when the value is not DBNull. For example, "" gives null and "a"
       // gives "a".
       p_codigo.Emit(OpCodes.Call, typeof(String).GetMethod("IsNullOrEmpty", new[] { typeof(String) }));
-      p_codigo.Emit(OpCodes.Brtrue, pesimista);
+      p_codigo.Emit(OpCodes.Brtrue, nulo);
 
       valor.Obtener(p_codigo);
       p_codigo.Emit(OpCodes.Br, fin);
 
-      p_codigo.MarkLabel(pesimista);
+      p_codigo.MarkLabel(nulo);
       p_codigo.Emit(OpCodes.Ldnull);
 
       p_codigo.MarkLabel(fin);

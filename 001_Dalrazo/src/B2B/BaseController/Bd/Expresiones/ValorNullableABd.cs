@@ -33,13 +33,13 @@ namespace Dalrazo.B2B.BaseController.Bd.Expresiones
       // once.
       valor.ObtenerDireccion(p_codigo);
 
-      Label pesimista = p_codigo.DefineLabel();
+      Label conValor = p_codigo.DefineLabel();
       Label fin = p_codigo.DefineLabel();
 
       // The duplicate address is consumed by HasValue, which leaves the original for Value or Pop.
       p_codigo.Emit(OpCodes.Dup);
       p_codigo.Emit(OpCodes.Call, typeof(Nullable<T>).GetProperty("HasValue").GetGetMethod());
-      p_codigo.Emit(OpCodes.Brtrue_S, pesimista);
+      p_codigo.Emit(OpCodes.Brtrue_S, conValor);
 
       // With no value, the address is discarded and DBNull takes its place, so both paths leave
       // one object.
@@ -47,7 +47,7 @@ namespace Dalrazo.B2B.BaseController.Bd.Expresiones
       p_codigo.Emit(OpCodes.Ldsfld, typeof(DBNull).GetField("Value"));
       p_codigo.Emit(OpCodes.Br_S, fin);
 
-      p_codigo.MarkLabel(pesimista);
+      p_codigo.MarkLabel(conValor);
       p_codigo.Emit(OpCodes.Call, typeof(Nullable<T>).GetProperty("Value").GetGetMethod());
       p_codigo.Emit(OpCodes.Box, typeof(T));
 

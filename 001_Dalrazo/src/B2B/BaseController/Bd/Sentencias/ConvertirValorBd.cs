@@ -28,17 +28,17 @@ namespace Dalrazo.B2B.BaseController.Bd.Sentencias
         }
         #endregion
 
-        #region Metodos privados
+        #region Metodo de la interface ISentencia
 
         public void Generar(ILGenerator p_codigo)
         {
-            var ifNull = p_codigo.DefineLabel();
-            var endIfNull = p_codigo.DefineLabel();
+            var noNulo = p_codigo.DefineLabel();
+            var fin = p_codigo.DefineLabel();
             //Comparamos el valor de la pila con DBNull; si no es nulo saltamos a la conversion.
             p_codigo.Emit(OpCodes.Dup);
             p_codigo.Emit(OpCodes.Ldsfld, typeof(DBNull).GetField("Value"));
             p_codigo.Emit(OpCodes.Ceq);
-            p_codigo.Emit(OpCodes.Brfalse_S, ifNull);
+            p_codigo.Emit(OpCodes.Brfalse_S, noNulo);
             p_codigo.Emit(OpCodes.Pop);
 
             //Si es nulo se descarta y se carga un T? sin valor
@@ -47,14 +47,14 @@ namespace Dalrazo.B2B.BaseController.Bd.Sentencias
             p_codigo.Emit(OpCodes.Ldloca, valorNullable);
             p_codigo.Emit(OpCodes.Initobj, typeof(T?));
             p_codigo.Emit(OpCodes.Ldloc, valorNullable);
-            p_codigo.Emit(OpCodes.Br_S, endIfNull);
+            p_codigo.Emit(OpCodes.Br_S, fin);
 
             //Si no es nulo se convierte con el metodo de conversion
-            p_codigo.MarkLabel(ifNull);
+            p_codigo.MarkLabel(noNulo);
             p_codigo.Emit(OpCodes.Call, metodo);
             // The converted T is wrapped in a T? through the T constructor.
             p_codigo.Emit(OpCodes.Newobj, typeof(T?).GetConstructor(new Type[] {typeof(T)}));
-            p_codigo.MarkLabel(endIfNull);
+            p_codigo.MarkLabel(fin);
         }
 
         #endregion
