@@ -15,7 +15,7 @@ namespace Dalrazo.B2B.BaseController.Bd
     /// </summary>
     internal static class DescriptorNulable<T> where T : struct
     {
-        #region Mtodos estticos pblicos
+        #region Métodos estáticos públicos
 
         /// <summary>
         /// Wraps the database value and the method that turns a non-null value into T.

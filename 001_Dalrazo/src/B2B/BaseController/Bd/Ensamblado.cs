@@ -42,7 +42,7 @@ namespace Dalrazo.B2B.BaseController.Bd
 
         #endregion
 
-        #region Mtodos pblicos
+        #region Métodos públicos
 
         public Modulo DefinirModulo(string p_nombre)
         {

@@ -30,7 +30,7 @@ namespace Dalrazo.B2B.BaseController.Bd
 
         #endregion
 
-        #region Mtodos implmenetados
+        #region Métodos implementados
 
         /// <summary>
         /// Returns the single attribute of type T declared directly on the source method, or
@@ -43,7 +43,7 @@ namespace Dalrazo.B2B.BaseController.Bd
 
         #endregion
 
-        #region Mtodos Pblicos
+        #region Métodos públicos
 
         public DynamicMethod Generar()
         {

@@ -9,7 +9,7 @@ using System.Reflection;
 namespace Dalrazo.B2B.BaseController.Bd
 {
     /// <summary>
-    ///     Metodo de las DAls que sobrecarga el mtodo base.
+    ///     Metodo de las DAls que sobrecarga el método base.
     /// </summary>
     internal class MetodoSobrecargado : IMetodo
     {
@@ -37,7 +37,7 @@ namespace Dalrazo.B2B.BaseController.Bd
 
         #endregion
 
-        #region Mtodos implentados
+        #region Métodos implementados
 
         public MethodBuilder Generar(TypeBuilder p_tipo)
         {

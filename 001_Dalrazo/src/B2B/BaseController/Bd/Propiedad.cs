@@ -30,7 +30,7 @@ namespace Dalrazo.B2B.BaseController.Bd
 
         #endregion
 
-        #region Metodos Pbulicos
+        #region Métodos públicos
 
         public void Generar(TypeBuilder p_tipo)
         {

@@ -16,7 +16,7 @@ namespace Dalrazo.B2B.BaseController.Bd.Sentencias
     /// </summary>
     internal static class Sentencia
     {
-        #region Mtodos estticos pblicos
+        #region Métodos estáticos públicos
 
         public static ISentencia Asignacion(IAsignable p_asignable, IExpresion p_valor)
         {
@@ -63,9 +63,9 @@ namespace Dalrazo.B2B.BaseController.Bd.Sentencias
         public static ISentencia Llamada(IExpresion p_receptor, string p_nombre, Type p_tipo,
             params IExpresion[] p_parametros)
         {
-            //receptor: puntero del objeto que llama al mtodo.
-            //nombre: Nombre del mtodo
-            //tipo: Tipo del mtodo
+            //receptor: puntero del objeto que llama al método.
+            //nombre: Nombre del método
+            //tipo: Tipo del método
             //parametros: Parametros que se envian
             return new Llamada(p_receptor, p_nombre, p_tipo, p_parametros);
         }
