@@ -169,8 +169,7 @@ namespace Dalrazo.B2B.BaseController.Bd.OleDb
 			var v_comando = v_enumerador.DefinirCampo("command_", typeof(IDbCommand), FieldAttributes.Private);
 			var v_dataReader = v_enumerador.DefinirCampo("dataReader_", typeof(IDataReader), FieldAttributes.Private);
 			var v_constructor = new Constructor(
-				MethodAttributes.FamANDAssem |
-				MethodAttributes.Family |
+				MethodAttributes.Public |
 				MethodAttributes.HideBySig,
 				CallingConventions.Standard,
 				v_enumerador.builder,
@@ -201,7 +200,7 @@ namespace Dalrazo.B2B.BaseController.Bd.OleDb
 					MethodAttributes.Final |
 					MethodAttributes.Virtual |
 					MethodAttributes.HideBySig |
-					MethodAttributes.VtableLayoutMask |
+					MethodAttributes.NewSlot |
 					MethodAttributes.SpecialName,
 					typeof(object),
 					DefinicionParametroMetodo.ParametrosVacios,
@@ -211,12 +210,11 @@ namespace Dalrazo.B2B.BaseController.Bd.OleDb
 			// Reset is not supported; to re-run the query, call GetEnumerator for a fresh copy.
 			v_enumerador.Insertar(
 				new Metodo("Reset",
-					MethodAttributes.FamANDAssem |
-					MethodAttributes.Family |
+					MethodAttributes.Public |
 					MethodAttributes.Final |
 					MethodAttributes.Virtual |
 					MethodAttributes.HideBySig |
-					MethodAttributes.VtableLayoutMask,
+					MethodAttributes.NewSlot,
 					typeof(void),
 					DefinicionParametroMetodo.ParametrosVacios,
 					p_this =>
@@ -229,7 +227,7 @@ namespace Dalrazo.B2B.BaseController.Bd.OleDb
 					MethodAttributes.Final |
 					MethodAttributes.Virtual |
 					MethodAttributes.HideBySig |
-					MethodAttributes.VtableLayoutMask |
+					MethodAttributes.NewSlot |
 					MethodAttributes.SpecialName,
 					v_tipoElementoAEnumerar,
 					DefinicionParametroMetodo.ParametrosVacios,
@@ -243,12 +241,11 @@ namespace Dalrazo.B2B.BaseController.Bd.OleDb
 			// foreach over IEnumerable<T> works.
 			v_enumerador.Insertar(
 				new Metodo("GetEnumerator",
-					MethodAttributes.FamANDAssem |
-					MethodAttributes.Family |
+					MethodAttributes.Public |
 					MethodAttributes.Final |
 					MethodAttributes.Virtual |
 					MethodAttributes.HideBySig |
-					MethodAttributes.VtableLayoutMask,
+					MethodAttributes.NewSlot,
 					typeof(System.Collections.IEnumerator),
 					DefinicionParametroMetodo.ParametrosVacios,
 					p_this =>
@@ -259,30 +256,28 @@ namespace Dalrazo.B2B.BaseController.Bd.OleDb
 			// runs the query again.
 			v_enumerador.Insertar(
 				new Metodo("GetEnumerator",
-					MethodAttributes.FamANDAssem |
-					MethodAttributes.Family |
+					MethodAttributes.Public |
 					MethodAttributes.Final |
 					MethodAttributes.Virtual |
 					MethodAttributes.HideBySig |
-					MethodAttributes.VtableLayoutMask,
+					MethodAttributes.NewSlot,
 					v_tipoEnumerador,
 					DefinicionParametroMetodo.ParametrosVacios,
 					p_this =>
 						Sentencia.Return(
 							Expresion.Instancia(v_constructor, v_campos.
 								Select(p_campo => 
-									(ValorCampo)Expresion.Campo(p_this, p_campo)).ToArray()))).
+									Expresion.Campo(p_this, p_campo)).ToArray()))).
 				Sobrecarga(v_tipoEnumerable.GetMethod("GetEnumerator")));
 			// The reader is disposed before the command that produced it; fields are nulled so
 			// that a second Dispose does nothing.
 			v_enumerador.Insertar(
 				new Metodo("Dispose",
-					MethodAttributes.FamANDAssem |
-					MethodAttributes.Family |
+					MethodAttributes.Public |
 					MethodAttributes.Final |
 					MethodAttributes.Virtual |
 					MethodAttributes.HideBySig |
-					MethodAttributes.VtableLayoutMask,
+					MethodAttributes.NewSlot,
 					typeof(void),
 					DefinicionParametroMetodo.ParametrosVacios,
 					p_this =>
@@ -338,12 +333,11 @@ namespace Dalrazo.B2B.BaseController.Bd.OleDb
 				}).ToArray();
 			var v_resultado = new Expresiones.Variable(typeof(bool));
 			p_enumerador.Insertar(new Metodo("MoveNext",
-				MethodAttributes.FamANDAssem |
-				MethodAttributes.Family |
+				MethodAttributes.Public |
 				MethodAttributes.Final |
 				MethodAttributes.Virtual |
 				MethodAttributes.HideBySig |
-				MethodAttributes.VtableLayoutMask,
+				MethodAttributes.NewSlot,
 				typeof(bool),
 				DefinicionParametroMetodo.ParametrosVacios,
 				p_this =>
@@ -484,8 +478,7 @@ namespace Dalrazo.B2B.BaseController.Bd.OleDb
 				v_tipo.DefinirCampo("_" + p_propiedad.Name, p_propiedad.PropertyType, FieldAttributes.Private)).
 				ToArray();
 			v_tipo.Insertar(new Constructor(
-				MethodAttributes.FamANDAssem |
-				MethodAttributes.Family |
+				MethodAttributes.Public |
 				MethodAttributes.HideBySig |
 				MethodAttributes.SpecialName |
 				MethodAttributes.RTSpecialName,
@@ -513,12 +506,11 @@ namespace Dalrazo.B2B.BaseController.Bd.OleDb
 						new { Nombre = p_info.Name, Campo = p_campo }).
 					Select(p_par => new Propiedad(p_par.Nombre, System.Reflection.PropertyAttributes.None,
 						new Metodo("get_" + p_par.Nombre,
-							MethodAttributes.FamANDAssem |
-							MethodAttributes.Family |
+							MethodAttributes.Public |
 							MethodAttributes.Final |
 							MethodAttributes.Virtual |
 							MethodAttributes.HideBySig |
-							MethodAttributes.VtableLayoutMask |
+							MethodAttributes.NewSlot |
 							MethodAttributes.SpecialName,
 							p_par.Campo.Tipo,
 							DefinicionParametroMetodo.ParametrosVacios,
@@ -600,8 +592,7 @@ namespace Dalrazo.B2B.BaseController.Bd.OleDb
 			var v_comando = v_enumerador.DefinirCampo("command_", typeof(IDbCommand), FieldAttributes.Private);
 			var v_dataReader = v_enumerador.DefinirCampo("dataReader_", typeof(IDataReader), FieldAttributes.Private);
 			var v_constructor = new Constructor(
-				MethodAttributes.FamANDAssem |
-				MethodAttributes.Family |
+				MethodAttributes.Public |
 				MethodAttributes.HideBySig,
 				CallingConventions.Standard,
 				v_enumerador.builder,
@@ -632,7 +623,7 @@ namespace Dalrazo.B2B.BaseController.Bd.OleDb
 					MethodAttributes.Final |
 					MethodAttributes.Virtual |
 					MethodAttributes.HideBySig |
-					MethodAttributes.VtableLayoutMask |
+					MethodAttributes.NewSlot |
 					MethodAttributes.SpecialName,
 					typeof(object),
 					DefinicionParametroMetodo.ParametrosVacios,
@@ -641,12 +632,11 @@ namespace Dalrazo.B2B.BaseController.Bd.OleDb
 				Sobrecarga(typeof(IEnumerator).GetProperty("Current").GetGetMethod())));
 			v_enumerador.Insertar(
 				new Metodo("Reset",
-					MethodAttributes.FamANDAssem |
-					MethodAttributes.Family |
+					MethodAttributes.Public |
 					MethodAttributes.Final |
 					MethodAttributes.Virtual |
 					MethodAttributes.HideBySig |
-					MethodAttributes.VtableLayoutMask,
+					MethodAttributes.NewSlot,
 					typeof(void),
 					DefinicionParametroMetodo.ParametrosVacios,
 					p_this =>
@@ -659,7 +649,7 @@ namespace Dalrazo.B2B.BaseController.Bd.OleDb
 					MethodAttributes.Final |
 					MethodAttributes.Virtual |
 					MethodAttributes.HideBySig |
-					MethodAttributes.VtableLayoutMask |
+					MethodAttributes.NewSlot |
 					MethodAttributes.SpecialName,
 					v_tipoElementoAEnumerar,
 					DefinicionParametroMetodo.ParametrosVacios,
@@ -671,12 +661,11 @@ namespace Dalrazo.B2B.BaseController.Bd.OleDb
 				v_enumerador, v_campos, v_estado, v_current, v_comando, v_dataReader);
 			v_enumerador.Insertar(
 				new Metodo("GetEnumerator",
-					MethodAttributes.FamANDAssem |
-					MethodAttributes.Family |
+					MethodAttributes.Public |
 					MethodAttributes.Final |
 					MethodAttributes.Virtual |
 					MethodAttributes.HideBySig |
-					MethodAttributes.VtableLayoutMask,
+					MethodAttributes.NewSlot,
 					typeof(System.Collections.IEnumerator),
 					DefinicionParametroMetodo.ParametrosVacios,
 					p_this =>
@@ -685,28 +674,26 @@ namespace Dalrazo.B2B.BaseController.Bd.OleDb
 							Sentencia.Return())));
 			v_enumerador.Insertar(
 				new Metodo("GetEnumerator",
-					MethodAttributes.FamANDAssem |
-					MethodAttributes.Family |
+					MethodAttributes.Public |
 					MethodAttributes.Final |
 					MethodAttributes.Virtual |
 					MethodAttributes.HideBySig |
-					MethodAttributes.VtableLayoutMask,
+					MethodAttributes.NewSlot,
 					v_tipoEnumerador,
 					DefinicionParametroMetodo.ParametrosVacios,
 					p_this =>
 						Sentencia.Return(
 							Expresion.Instancia(v_constructor, v_campos.
 								Select(p_campo =>
-									(ValorCampo)Expresion.Campo(p_this, p_campo)).ToArray()))).
+									Expresion.Campo(p_this, p_campo)).ToArray()))).
 				Sobrecarga(v_tipoEnumerable.GetMethod("GetEnumerator")));
 			v_enumerador.Insertar(
 				new Metodo("Dispose",
-					MethodAttributes.FamANDAssem |
-					MethodAttributes.Family |
+					MethodAttributes.Public |
 					MethodAttributes.Final |
 					MethodAttributes.Virtual |
 					MethodAttributes.HideBySig |
-					MethodAttributes.VtableLayoutMask,
+					MethodAttributes.NewSlot,
 					typeof(void),
 					DefinicionParametroMetodo.ParametrosVacios,
 					p_this =>
@@ -755,12 +742,11 @@ namespace Dalrazo.B2B.BaseController.Bd.OleDb
 				ToArray();
 			var v_resultado = new Expresiones.Variable(typeof(bool));
 			p_enumerador.Insertar(new Metodo("MoveNext",
-				MethodAttributes.FamANDAssem |
-				MethodAttributes.Family |
+				MethodAttributes.Public |
 				MethodAttributes.Final |
 				MethodAttributes.Virtual |
 				MethodAttributes.HideBySig |
-				MethodAttributes.VtableLayoutMask,
+				MethodAttributes.NewSlot,
 				typeof(bool),
 				DefinicionParametroMetodo.ParametrosVacios,
 				p_this =>

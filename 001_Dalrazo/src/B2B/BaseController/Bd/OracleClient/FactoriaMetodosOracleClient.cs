@@ -113,7 +113,7 @@ namespace Dalrazo.B2B.BaseController.Bd.OracleClient
 			// loaded, Type.GetType returns null and the field cannot be defined.
 			Campo v_oracleRefCursor=v_enumerador.DefinirCampo("oracleRefCursor_",Type.GetType("Oracle.ManagedDataAccess.Types.OracleRefCursor,Oracle.ManagedDataAccess"),FieldAttributes.Private);
 			Campo v_dataReader=v_enumerador.DefinirCampo("dataReader_",typeof(IDataReader),FieldAttributes.Private);
-			Constructor v_constructor=new Constructor(MethodAttributes.FamANDAssem|MethodAttributes.Family|MethodAttributes.HideBySig,
+			Constructor v_constructor=new Constructor(MethodAttributes.Public|MethodAttributes.HideBySig,
 				CallingConventions.Standard,v_enumerador.builder,p_parametros.Select(p_parametro=>p_parametro.ParameterType).ToArray(),
 				self=>Sentencias.Sentencia.Luego(
 				Sentencias.Sentencia.Luego(Sentencias.Sentencia.Luego(Sentencias.Sentencia.Luego(Sentencias.Sentencia.Luego(Sentencias.Sentencia.Luego(Sentencias.Sentencia.Luego(Sentencias.Sentencia.Nop(),p_parametros.Zip(v_campos,(p_parametro,p_campo)=>Sentencias.Sentencia.Asignacion(Expresion.Campo(self,p_campo),Expresion.Parametro(p_parametro,p_parametro.Position+1)))),
@@ -125,24 +125,24 @@ namespace Dalrazo.B2B.BaseController.Bd.OracleClient
 				Sentencias.Sentencia.Return()));
 			v_enumerador.Insertar(v_constructor);
 			v_enumerador.Insertar(new Propiedad("Current",System.Reflection.PropertyAttributes.None,
-				new Metodo("get_Current",MethodAttributes.Private|MethodAttributes.Final|MethodAttributes.Virtual|MethodAttributes.HideBySig|MethodAttributes.VtableLayoutMask|MethodAttributes.SpecialName,typeof(object),DefinicionParametroMetodo.ParametrosVacios,
+				new Metodo("get_Current",MethodAttributes.Private|MethodAttributes.Final|MethodAttributes.Virtual|MethodAttributes.HideBySig|MethodAttributes.NewSlot|MethodAttributes.SpecialName,typeof(object),DefinicionParametroMetodo.ParametrosVacios,
 					self=>Sentencias.Sentencia.Return(Expresion.Campo(self,v_current))).Sobrecarga(typeof(IEnumerator).GetProperty("Current").GetGetMethod())));
-			v_enumerador.Insertar(new Metodo("Reset",MethodAttributes.FamANDAssem|MethodAttributes.Family|MethodAttributes.Final|MethodAttributes.Virtual|MethodAttributes.HideBySig|MethodAttributes.VtableLayoutMask,typeof(void),DefinicionParametroMetodo.ParametrosVacios,
+			v_enumerador.Insertar(new Metodo("Reset",MethodAttributes.Public|MethodAttributes.Final|MethodAttributes.Virtual|MethodAttributes.HideBySig|MethodAttributes.NewSlot,typeof(void),DefinicionParametroMetodo.ParametrosVacios,
 					self=>Sentencias.Sentencia.Luego(Sentencias.Sentencia.Throw(typeof(NotSupportedException)),Sentencias.Sentencia.Return())));
 			v_enumerador.Insertar(new Propiedad("Current",System.Reflection.PropertyAttributes.None,
-				new Metodo("get_Current",MethodAttributes.Private|MethodAttributes.Final|MethodAttributes.Virtual|MethodAttributes.HideBySig|MethodAttributes.VtableLayoutMask|MethodAttributes.SpecialName,v_tipoCurrent,DefinicionParametroMetodo.ParametrosVacios,
+				new Metodo("get_Current",MethodAttributes.Private|MethodAttributes.Final|MethodAttributes.Virtual|MethodAttributes.HideBySig|MethodAttributes.NewSlot|MethodAttributes.SpecialName,v_tipoCurrent,DefinicionParametroMetodo.ParametrosVacios,
 				self=>Sentencias.Sentencia.Return(Expresion.Campo(self,v_current))).Sobrecarga(v_tipoEnumeradorGenerico.GetProperty("Current").GetGetMethod())));
 			CrearMetodo__IEnumerator_MoveNext(p_tipos,p_nombreFuncion,p_tipoResultado,p_parametros,p_tipoElemento,v_enumerador,v_campos,v_estado,v_current,v_comando,v_oracleRefCursor,v_dataReader,p_config);
-			v_enumerador.Insertar(new Metodo("GetEnumerator",MethodAttributes.FamANDAssem|MethodAttributes.Family|MethodAttributes.Final|MethodAttributes.Virtual|MethodAttributes.HideBySig|MethodAttributes.VtableLayoutMask,typeof(IEnumerator),DefinicionParametroMetodo.ParametrosVacios,
+			v_enumerador.Insertar(new Metodo("GetEnumerator",MethodAttributes.Public|MethodAttributes.Final|MethodAttributes.Virtual|MethodAttributes.HideBySig|MethodAttributes.NewSlot,typeof(IEnumerator),DefinicionParametroMetodo.ParametrosVacios,
 					self=>Sentencias.Sentencia.Luego(Sentencias.Sentencia.Throw(typeof(NotSupportedException)),Sentencias.Sentencia.Return())));
 			// The generic GetEnumerator returns a new enumerator built from the same stored
 			// arguments, so each foreach runs the call again against the stored transaction; the
 			// non-generic GetEnumerator and Reset always throw NotSupportedException.
-			v_enumerador.Insertar(new Metodo("GetEnumerator",MethodAttributes.FamANDAssem|MethodAttributes.Family|MethodAttributes.Final|MethodAttributes.Virtual|MethodAttributes.HideBySig|MethodAttributes.VtableLayoutMask,v_tipoEnumeradorGenerico,DefinicionParametroMetodo.ParametrosVacios,
+			v_enumerador.Insertar(new Metodo("GetEnumerator",MethodAttributes.Public|MethodAttributes.Final|MethodAttributes.Virtual|MethodAttributes.HideBySig|MethodAttributes.NewSlot,v_tipoEnumeradorGenerico,DefinicionParametroMetodo.ParametrosVacios,
 				self=>Sentencias.Sentencia.Return(Expresion.Instancia(v_constructor,v_campos.Select(p_campo=>Expresion.Campo(self,p_campo)).ToArray()))).Sobrecarga(v_tipoEnumerableGenerico.GetMethod("GetEnumerator")));
 			// Dispose releases the cursor, then the reader, then the command, and nulls each
 			// field, so a second Dispose call does nothing but write the trace line again.
-			v_enumerador.Insertar(new Metodo("Dispose",MethodAttributes.FamANDAssem|MethodAttributes.Family|MethodAttributes.Final|MethodAttributes.Virtual|MethodAttributes.HideBySig|MethodAttributes.VtableLayoutMask,typeof(void),DefinicionParametroMetodo.ParametrosVacios,
+			v_enumerador.Insertar(new Metodo("Dispose",MethodAttributes.Public|MethodAttributes.Final|MethodAttributes.Virtual|MethodAttributes.HideBySig|MethodAttributes.NewSlot,typeof(void),DefinicionParametroMetodo.ParametrosVacios,
 					self=>Sentencias.Sentencia.Luego(Sentencias.Sentencia.Luego(Sentencias.Sentencia.Luego(Sentencias.Sentencia.Luego(
 					Sentencias.Sentencia.Si(Expresion.No(Expresion.Igual(Expresion.Campo(self,v_oracleRefCursor),Expresion.Nulo)),
 						Sentencias.Sentencia.Luego(Sentencias.Sentencia.Llamada(Expresion.Campo(self,v_oracleRefCursor),"Dispose",typeof(IDisposable)),
@@ -178,7 +178,7 @@ namespace Dalrazo.B2B.BaseController.Bd.OracleClient
 			Variable v_resultado=new Variable(typeof(bool));
 			// In MoveNext the parameter preparation and the ">>>" trace line are part of the first
 			// call only; with tracing off, only the fixed "Sin trazas" line is written.
-			p_enumerador.Insertar(new Metodo("MoveNext",MethodAttributes.FamANDAssem|MethodAttributes.Family|MethodAttributes.Final|MethodAttributes.Virtual|MethodAttributes.HideBySig|MethodAttributes.VtableLayoutMask,typeof(bool),DefinicionParametroMetodo.ParametrosVacios,
+			p_enumerador.Insertar(new Metodo("MoveNext",MethodAttributes.Public|MethodAttributes.Final|MethodAttributes.Virtual|MethodAttributes.HideBySig|MethodAttributes.NewSlot,typeof(bool),DefinicionParametroMetodo.ParametrosVacios,
 				self=>{
 					ISentencia v_preparacion=Sentencia.LuegoSi(
 						Sentencia.Luego(Sentencia.Luego(Sentencia.Luego(Sentencia.Luego(Sentencia.Luego(Sentencia.Luego(Sentencia.Luego(Sentencia.Luego(Sentencia.Luego(Sentencia.Luego(Sentencia.Luego(Sentencia.Luego(
@@ -258,7 +258,7 @@ namespace Dalrazo.B2B.BaseController.Bd.OracleClient
 			Tipo v_tipo=p_modulo.DefinirTipo(p_tipoDelegado.Name+"_Item",TypeAttributes.Sealed,typeof(object),v_interfaces,p_callback);
 			PropertyInfo[] v_propiedades=v_interfaces.SelectMany(p_tipoElemento=>p_tipoElemento.GetProperties()).ToArray();
 			Campo[] v_campos=v_propiedades.Select(p_propiedad=>v_tipo.DefinirCampo("_"+p_propiedad.Name,p_propiedad.PropertyType,FieldAttributes.Private)).ToArray();
-			v_tipo.Insertar(new Constructor(MethodAttributes.FamANDAssem|MethodAttributes.Family|MethodAttributes.HideBySig|MethodAttributes.SpecialName|MethodAttributes.RTSpecialName,
+			v_tipo.Insertar(new Constructor(MethodAttributes.Public|MethodAttributes.HideBySig|MethodAttributes.SpecialName|MethodAttributes.RTSpecialName,
 				CallingConventions.HasThis,v_tipo.builder,v_propiedades.Select(p_propiedad=>p_propiedad.PropertyType).ToArray(),
 				self=>Sentencias.Sentencia.Luego(Sentencias.Sentencia.Luego(Sentencias.Sentencia.Nop(),
 					v_campos.Select((p_campo,p_indice)=>new {Parametro=Expresion.Parametro(p_indice+1,p_campo.Nombre,p_campo.Tipo,Direccion.Entrada,(IDecorable)null),Campo=Expresion.Campo(self,p_campo)})
@@ -266,7 +266,7 @@ namespace Dalrazo.B2B.BaseController.Bd.OracleClient
 					Sentencias.Sentencia.Return())));
 			v_tipo.Insertar(v_propiedades.Zip(v_campos,(p_info,p_campo)=>new {Nombre=p_info.Name,Campo=p_campo})
 				.Select(p_par=>new Propiedad(p_par.Nombre,System.Reflection.PropertyAttributes.None,
-					new Metodo("get_"+p_par.Nombre,MethodAttributes.FamANDAssem|MethodAttributes.Family|MethodAttributes.Final|MethodAttributes.Virtual|MethodAttributes.HideBySig|MethodAttributes.VtableLayoutMask|MethodAttributes.SpecialName,p_par.Campo.Tipo,DefinicionParametroMetodo.ParametrosVacios,
+					new Metodo("get_"+p_par.Nombre,MethodAttributes.Public|MethodAttributes.Final|MethodAttributes.Virtual|MethodAttributes.HideBySig|MethodAttributes.NewSlot|MethodAttributes.SpecialName,p_par.Campo.Tipo,DefinicionParametroMetodo.ParametrosVacios,
 						self=>Sentencias.Sentencia.Return(Expresion.Campo(self,p_par.Campo))))));
 		}
 
@@ -308,7 +308,7 @@ namespace Dalrazo.B2B.BaseController.Bd.OracleClient
 			Campo v_current=v_enumerador.DefinirCampo("current_",v_tipoCurrent,FieldAttributes.Private);
 			Campo v_comando=v_enumerador.DefinirCampo("command_",typeof(IDbCommand),FieldAttributes.Private);
 			Campo v_dataReader=v_enumerador.DefinirCampo("dataReader_",typeof(IDataReader),FieldAttributes.Private);
-			Constructor v_constructor=new Constructor(MethodAttributes.FamANDAssem|MethodAttributes.Family|MethodAttributes.HideBySig,
+			Constructor v_constructor=new Constructor(MethodAttributes.Public|MethodAttributes.HideBySig,
 				CallingConventions.Standard,v_enumerador.builder,p_parametros.Select(p_parametro=>p_parametro.ParameterType).ToArray(),
 				self=>Sentencias.Sentencia.Luego(
 				Sentencias.Sentencia.Luego(Sentencias.Sentencia.Luego(Sentencias.Sentencia.Luego(Sentencias.Sentencia.Luego(Sentencias.Sentencia.Luego(Sentencias.Sentencia.Nop(),p_parametros.Zip(v_campos,(p_parametro,p_campo)=>Sentencias.Sentencia.Asignacion(Expresion.Campo(self,p_campo),Expresion.Parametro(p_parametro,p_parametro.Position+1)))),
@@ -319,19 +319,19 @@ namespace Dalrazo.B2B.BaseController.Bd.OracleClient
 				Sentencias.Sentencia.Return()));
 			v_enumerador.Insertar(v_constructor);
 			v_enumerador.Insertar(new Propiedad("Current",System.Reflection.PropertyAttributes.None,
-				new Metodo("get_Current",MethodAttributes.Private|MethodAttributes.Final|MethodAttributes.Virtual|MethodAttributes.HideBySig|MethodAttributes.VtableLayoutMask|MethodAttributes.SpecialName,typeof(object),DefinicionParametroMetodo.ParametrosVacios,
+				new Metodo("get_Current",MethodAttributes.Private|MethodAttributes.Final|MethodAttributes.Virtual|MethodAttributes.HideBySig|MethodAttributes.NewSlot|MethodAttributes.SpecialName,typeof(object),DefinicionParametroMetodo.ParametrosVacios,
 					self=>Sentencias.Sentencia.Return(Expresion.Campo(self,v_current))).Sobrecarga(typeof(IEnumerator).GetProperty("Current").GetGetMethod())));
-			v_enumerador.Insertar(new Metodo("Reset",MethodAttributes.FamANDAssem|MethodAttributes.Family|MethodAttributes.Final|MethodAttributes.Virtual|MethodAttributes.HideBySig|MethodAttributes.VtableLayoutMask,typeof(void),DefinicionParametroMetodo.ParametrosVacios,
+			v_enumerador.Insertar(new Metodo("Reset",MethodAttributes.Public|MethodAttributes.Final|MethodAttributes.Virtual|MethodAttributes.HideBySig|MethodAttributes.NewSlot,typeof(void),DefinicionParametroMetodo.ParametrosVacios,
 					self=>Sentencias.Sentencia.Luego(Sentencias.Sentencia.Throw(typeof(NotSupportedException)),Sentencias.Sentencia.Return())));
 			v_enumerador.Insertar(new Propiedad("Current",System.Reflection.PropertyAttributes.None,
-				new Metodo("get_Current",MethodAttributes.Private|MethodAttributes.Final|MethodAttributes.Virtual|MethodAttributes.HideBySig|MethodAttributes.VtableLayoutMask|MethodAttributes.SpecialName,v_tipoCurrent,DefinicionParametroMetodo.ParametrosVacios,
+				new Metodo("get_Current",MethodAttributes.Private|MethodAttributes.Final|MethodAttributes.Virtual|MethodAttributes.HideBySig|MethodAttributes.NewSlot|MethodAttributes.SpecialName,v_tipoCurrent,DefinicionParametroMetodo.ParametrosVacios,
 				self=>Sentencias.Sentencia.Return(Expresion.Campo(self,v_current))).Sobrecarga(v_tipoEnumeradorGenerico.GetProperty("Current").GetGetMethod())));
 			CrearMetodo__IEnumerator_MoveNextSql(p_tipos,p_nombreFuncion,p_tipoResultado,p_parametros,p_tipoElemento,v_enumerador,v_campos,v_estado,v_current,v_comando,v_dataReader);
-			v_enumerador.Insertar(new Metodo("GetEnumerator",MethodAttributes.FamANDAssem|MethodAttributes.Family|MethodAttributes.Final|MethodAttributes.Virtual|MethodAttributes.HideBySig|MethodAttributes.VtableLayoutMask,typeof(IEnumerator),DefinicionParametroMetodo.ParametrosVacios,
+			v_enumerador.Insertar(new Metodo("GetEnumerator",MethodAttributes.Public|MethodAttributes.Final|MethodAttributes.Virtual|MethodAttributes.HideBySig|MethodAttributes.NewSlot,typeof(IEnumerator),DefinicionParametroMetodo.ParametrosVacios,
 					self=>Sentencias.Sentencia.Luego(Sentencias.Sentencia.Throw(typeof(NotSupportedException)),Sentencias.Sentencia.Return())));
-			v_enumerador.Insertar(new Metodo("GetEnumerator",MethodAttributes.FamANDAssem|MethodAttributes.Family|MethodAttributes.Final|MethodAttributes.Virtual|MethodAttributes.HideBySig|MethodAttributes.VtableLayoutMask,v_tipoEnumeradorGenerico,DefinicionParametroMetodo.ParametrosVacios,
+			v_enumerador.Insertar(new Metodo("GetEnumerator",MethodAttributes.Public|MethodAttributes.Final|MethodAttributes.Virtual|MethodAttributes.HideBySig|MethodAttributes.NewSlot,v_tipoEnumeradorGenerico,DefinicionParametroMetodo.ParametrosVacios,
 				self=>Sentencias.Sentencia.Return(Expresion.Instancia(v_constructor,v_campos.Select(p_campo=>Expresion.Campo(self,p_campo)).ToArray()))).Sobrecarga(v_tipoEnumerableGenerico.GetMethod("GetEnumerator")));
-			v_enumerador.Insertar(new Metodo("Dispose",MethodAttributes.FamANDAssem|MethodAttributes.Family|MethodAttributes.Final|MethodAttributes.Virtual|MethodAttributes.HideBySig|MethodAttributes.VtableLayoutMask,typeof(void),DefinicionParametroMetodo.ParametrosVacios,
+			v_enumerador.Insertar(new Metodo("Dispose",MethodAttributes.Public|MethodAttributes.Final|MethodAttributes.Virtual|MethodAttributes.HideBySig|MethodAttributes.NewSlot,typeof(void),DefinicionParametroMetodo.ParametrosVacios,
 					self=>Sentencias.Sentencia.Luego(Sentencias.Sentencia.Luego(Sentencias.Sentencia.Luego(
 					Sentencias.Sentencia.Si(Expresion.No(Expresion.Igual(Expresion.Campo(self,v_dataReader),Expresion.Nulo)),
 						Sentencias.Sentencia.Luego(Sentencias.Sentencia.Llamada(Expresion.Campo(self,v_dataReader),"Dispose",typeof(IDisposable)),
@@ -354,7 +354,7 @@ namespace Dalrazo.B2B.BaseController.Bd.OracleClient
 			Variable v_dataReader=new Variable(typeof(IDataReader));
 			var v_parametros=p_parametros.Skip(1).Zip(p_campos.Skip(1),(p_parametro,p_campo)=>new {Parametro=p_parametro,Campo=p_campo,ParametroBd=new Variable(typeof(IDataParameter)),Descriptor=ObtenerDescriptor(p_tipos,p_parametro.ParameterType)}).ToArray();
 			Variable v_resultado=new Variable(typeof(bool));
-			p_enumerador.Insertar(new Metodo("MoveNext",MethodAttributes.FamANDAssem|MethodAttributes.Family|MethodAttributes.Final|MethodAttributes.Virtual|MethodAttributes.HideBySig|MethodAttributes.VtableLayoutMask,typeof(bool),DefinicionParametroMetodo.ParametrosVacios,
+			p_enumerador.Insertar(new Metodo("MoveNext",MethodAttributes.Public|MethodAttributes.Final|MethodAttributes.Virtual|MethodAttributes.HideBySig|MethodAttributes.NewSlot,typeof(bool),DefinicionParametroMetodo.ParametrosVacios,
 				self=>{
 					ISentencia v_lectura=Sentencia.Luego(Sentencia.Luego(
 						Sentencia.Si(Expresion.Igual(Expresion.Campo(self,p_estado),Expresion.Entero(0)),
