@@ -13,7 +13,7 @@ namespace Dalrazo.Web.Lov
             this.Func = p_func;
         }
 
-        #region IDefinicionColumnaStep<T> Members
+        #region IParteDefinicionColumna<T> Members
 
         public TipoParteDefinicionColumna Tipo
         {
@@ -37,7 +37,7 @@ namespace Dalrazo.Web.Lov
             Texto = p_texto;
         }
 
-        #region IDefinicionColumnaStep<T> Members
+        #region IParteDefinicionColumna<T> Members
 
         public TipoParteDefinicionColumna Tipo
         {
@@ -79,7 +79,7 @@ namespace Dalrazo.Web.Lov
 
     internal class ColumnaLov<T> : IParteDefinicionLov<T>
     {
-        #region Miembros de ILovDefinitionStep<T>
+        #region Miembros de IParteDefinicionLov<T>
 
         public TipoParteDefinicionLov Tipo
         {
@@ -169,9 +169,9 @@ namespace Dalrazo.Web.Lov
                     p_criterios.Busqueda,
                     v_columnas.ToArray(),
                     v_clientes_elegidos.ToArray(),
-                    8,
+                    LovViewResult<T>.FilasPorPagina,
                     p_criterios.Pagina,
-                    Math.Min(p_criterios.Fila, 8),
+                    Math.Min(p_criterios.Fila, LovViewResult<T>.FilasPorPagina),
                     v_selector,
                     v_vista));
         }
@@ -233,9 +233,9 @@ namespace Dalrazo.Web.Lov
                     p_criterios.Busqueda,
                     v_columnas.ToArray(),
                     v_clientes_elegidos.ToArray(),
-                    8,
+                    LovViewResult<T>.FilasPorPagina,
                     p_criterios.Pagina,
-                    Math.Min(p_criterios.Fila, 8),
+                    Math.Min(p_criterios.Fila, LovViewResult<T>.FilasPorPagina),
                     v_selector,
                     v_vista));
         }
@@ -299,7 +299,7 @@ namespace Dalrazo.Web.Lov
                         }
 
                         // avanzar [TEXTO] hasta el primer carácter que coincida con el siguiente de [PATRON]
-                        while (*p_texto != 0 && !IdFilaLov<T>.Iguales(*p_patron, *p_texto))
+                        while (*p_texto != 0 && !Iguales(*p_patron, *p_texto))
                         {
                             p_texto++;
                         }
@@ -315,7 +315,7 @@ namespace Dalrazo.Web.Lov
                         while (*p_texto != 0
                                && *p_patron != 0
                                && *p_patron != '%'
-                               && (IdFilaLov<T>.Iguales(*p_patron, *p_texto) || *p_patron == '_'))
+                               && (Iguales(*p_patron, *p_texto) || *p_patron == '_'))
                         {
                             p_texto++;
                             p_patron++;
@@ -336,7 +336,7 @@ namespace Dalrazo.Web.Lov
                     }
                     else
                     {
-                        if (*p_patron != '_' && !IdFilaLov<T>.Iguales(*p_patron, *p_texto))
+                        if (*p_patron != '_' && !Iguales(*p_patron, *p_texto))
                         {
                             return false;
                         }

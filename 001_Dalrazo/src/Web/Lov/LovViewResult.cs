@@ -8,7 +8,7 @@ namespace Dalrazo.Web.Lov
 	public class LovViewResult<T> : ActionResult
 	{
 		private readonly Lov<T> lov;
-		private const int FilasPorPagina = 8;
+		internal const int FilasPorPagina = 8;
 
 		/// <summary>
 		/// Constructor.

@@ -57,20 +57,14 @@ namespace Dalrazo.B2B.BaseController.Bd.Expresiones
 
     public static ValorInstanciaConstructor Instancia(Constructor p_constructor, params IExpresion[] p_parametros)
     {
-      Func<IExpresion, Type> cast = (p_valor => p_valor.Tipo);
-      // The computed types are not passed on. The constructor comes straight from p_constructor.
-      Type[] tipos = p_parametros == null ? Type.EmptyTypes : p_parametros.Select(cast).ToArray();
       return new ValorInstanciaConstructor(p_parametros, p_constructor);
     }
 
+    /// <summary>
+    /// ValorInstanciaTipo looks the constructor up while emitting.
+    /// </summary>
     public static ValorInstanciaTipo Instancia(Type p_tipo, params IExpresion[] p_parametros)
     {
-      Func<IExpresion, Type> cast = (p_valor => p_valor.Tipo);
-      Type[] tipos = p_parametros == null ? Type.EmptyTypes : p_parametros.Select(cast).ToArray();
-
-      // The looked-up constructor is not used here. ValorInstanciaTipo resolves it again while
-      // emitting.
-      ConstructorInfo info = p_tipo.GetConstructor(tipos);
       return new ValorInstanciaTipo(p_parametros, p_tipo);
     }
 

@@ -39,11 +39,10 @@ namespace Dalrazo.B2B.BaseController.Bd.Msdaora.Descriptores
     /// <returns>Sentencia compuesta para la inicializar el parámetro.</returns>
     public ISentencia InicializacionParametroBd(Variable p_parametroBd, IDecorable p_decorable)
       {
-          // The DbType is assigned as a raw integer through IDataParameter rather than as a named
-          // enum member.
+          // The DbType is assigned as its integer value through IDataParameter.
           ISentencia est = Sentencia.Asignacion(
-              ((IExpresion) p_parametroBd).Propiedad("DbType", typeof(IDataParameter))
-              , Expresion.Entero(13));
+              p_parametroBd.Propiedad("DbType", typeof(IDataParameter))
+              , Expresion.Entero((int)DbType.Object));
 
           // Size is set only when the member carries a SizeAttribute. Otherwise the provider
           // decides the size.
@@ -53,7 +52,7 @@ namespace Dalrazo.B2B.BaseController.Bd.Msdaora.Descriptores
           {
               // Luego chains the Size assignment after the DbType assignment, so the two
               // statements run in that order.
-              est = est.Luego(Sentencia.Asignacion((((IExpresion) p_parametroBd).Propiedad("Size", typeof(IDbDataParameter)))
+              est = est.Luego(Sentencia.Asignacion(p_parametroBd.Propiedad("Size", typeof(IDbDataParameter))
                   , Expresion.Entero(atributoTamagno.StringLength)));
           }
           return est;
