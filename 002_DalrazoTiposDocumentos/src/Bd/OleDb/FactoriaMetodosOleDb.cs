@@ -191,7 +191,7 @@ namespace Dalrazo.TiposDocumentos.Bd.OleDb
             // Argument 0 of an instance constructor is 'this', so parameter N is loaded from
             // position N + 1.
             var v_constructor = new Constructor(
-                MethodAttributes.FamANDAssem | MethodAttributes.Family | MethodAttributes.HideBySig,
+                MethodAttributes.Public | MethodAttributes.HideBySig,
                 CallingConventions.Standard,
                 v_enumerador.builder,
                 p_parametros.Select(p_parametro => p_parametro.ParameterType).ToArray(),
@@ -205,7 +205,7 @@ namespace Dalrazo.TiposDocumentos.Bd.OleDb
                 System.Reflection.PropertyAttributes.None,
                 new Metodo(
                     "get_Current",
-                    MethodAttributes.Private | MethodAttributes.Final | MethodAttributes.Virtual | MethodAttributes.HideBySig | MethodAttributes.VtableLayoutMask | MethodAttributes.SpecialName,
+                    MethodAttributes.Private | MethodAttributes.Final | MethodAttributes.Virtual | MethodAttributes.HideBySig | MethodAttributes.NewSlot | MethodAttributes.SpecialName,
                     typeof(Object),
                     DefinicionParametroMetodo.ParametrosVacios,
                     p_this => Sentencia.Return(Expresion.Campo(p_this, v_current))
@@ -215,7 +215,7 @@ namespace Dalrazo.TiposDocumentos.Bd.OleDb
             // be replayed, so re-enumerate through GetEnumerator instead.
             v_enumerador.Insertar(new Metodo(
                 "Reset",
-                MethodAttributes.FamANDAssem | MethodAttributes.Family | MethodAttributes.Final | MethodAttributes.Virtual | MethodAttributes.HideBySig | MethodAttributes.VtableLayoutMask,
+                MethodAttributes.Public | MethodAttributes.Final | MethodAttributes.Virtual | MethodAttributes.HideBySig | MethodAttributes.NewSlot,
                 typeof(void),
                 DefinicionParametroMetodo.ParametrosVacios,
                 p_this => Sentencia.Throw(typeof(NotSupportedException)).Luego(Sentencia.Return())
@@ -226,7 +226,7 @@ namespace Dalrazo.TiposDocumentos.Bd.OleDb
                     System.Reflection.PropertyAttributes.None,
                     new Metodo(
                         "get_Current",
-                        MethodAttributes.Private | MethodAttributes.Final | MethodAttributes.Virtual | MethodAttributes.HideBySig | MethodAttributes.VtableLayoutMask | MethodAttributes.SpecialName,
+                        MethodAttributes.Private | MethodAttributes.Final | MethodAttributes.Virtual | MethodAttributes.HideBySig | MethodAttributes.NewSlot | MethodAttributes.SpecialName,
                         v_tipoElemento,
                         DefinicionParametroMetodo.ParametrosVacios,
                         p_this => Sentencia.Return(Expresion.Campo(p_this, v_current))
@@ -253,7 +253,7 @@ namespace Dalrazo.TiposDocumentos.Bd.OleDb
             // enumerate through the non-generic IEnumerable fail here.
             v_enumerador.Insertar(new Metodo(
                 "GetEnumerator",
-                MethodAttributes.FamANDAssem | MethodAttributes.Family | MethodAttributes.Final | MethodAttributes.Virtual | MethodAttributes.HideBySig | MethodAttributes.VtableLayoutMask,
+                MethodAttributes.Public | MethodAttributes.Final | MethodAttributes.Virtual | MethodAttributes.HideBySig | MethodAttributes.NewSlot,
                 typeof(IEnumerator),
                 DefinicionParametroMetodo.ParametrosVacios,
                 p_this => Sentencia.Throw(typeof(NotSupportedException)).Luego(Sentencia.Return())
@@ -263,7 +263,7 @@ namespace Dalrazo.TiposDocumentos.Bd.OleDb
             // 0 and runs the procedure again inside the same transaction.
             v_enumerador.Insertar(new Metodo(
                 "GetEnumerator",
-                MethodAttributes.FamANDAssem | MethodAttributes.Family | MethodAttributes.Final | MethodAttributes.Virtual | MethodAttributes.HideBySig | MethodAttributes.VtableLayoutMask,
+                MethodAttributes.Public | MethodAttributes.Final | MethodAttributes.Virtual | MethodAttributes.HideBySig | MethodAttributes.NewSlot,
                 v_interfazEnumerador,
                 DefinicionParametroMetodo.ParametrosVacios,
                 p_this => Sentencia.Return(Expresion.Instancia(v_constructor, v_campos.Select(p_campo => Expresion.Campo(p_this, p_campo)).ToArray()))
@@ -273,7 +273,7 @@ namespace Dalrazo.TiposDocumentos.Bd.OleDb
             // first MoveNext. The reader is closed before the command that produced it.
             v_enumerador.Insertar(new Metodo(
                 "Dispose",
-                MethodAttributes.FamANDAssem | MethodAttributes.Family | MethodAttributes.Final | MethodAttributes.Virtual | MethodAttributes.HideBySig | MethodAttributes.VtableLayoutMask,
+                MethodAttributes.Public | MethodAttributes.Final | MethodAttributes.Virtual | MethodAttributes.HideBySig | MethodAttributes.NewSlot,
                 typeof(void),
                 DefinicionParametroMetodo.ParametrosVacios,
                 p_this =>
@@ -305,7 +305,7 @@ namespace Dalrazo.TiposDocumentos.Bd.OleDb
 
             p_enumerador.Insertar(new Metodo(
                 "MoveNext",
-                MethodAttributes.FamANDAssem | MethodAttributes.Family | MethodAttributes.Final | MethodAttributes.Virtual | MethodAttributes.HideBySig | MethodAttributes.VtableLayoutMask,
+                MethodAttributes.Public | MethodAttributes.Final | MethodAttributes.Virtual | MethodAttributes.HideBySig | MethodAttributes.NewSlot,
                 typeof(Boolean),
                 DefinicionParametroMetodo.ParametrosVacios,
                 p_this =>
@@ -363,7 +363,7 @@ namespace Dalrazo.TiposDocumentos.Bd.OleDb
 
             v_tipo.Insertar(
                 new Constructor(
-                    MethodAttributes.FamANDAssem | MethodAttributes.Family | MethodAttributes.HideBySig | MethodAttributes.SpecialName | MethodAttributes.RTSpecialName,
+                    MethodAttributes.Public | MethodAttributes.HideBySig | MethodAttributes.SpecialName | MethodAttributes.RTSpecialName,
                     CallingConventions.HasThis,
                     v_tipo.builder,
                     v_propiedadesElemento.Select(p_propiedad => p_propiedad.PropertyType).ToArray(),
@@ -384,7 +384,7 @@ namespace Dalrazo.TiposDocumentos.Bd.OleDb
                             System.Reflection.PropertyAttributes.None,
                             new Metodo(
                                 "get_" + p_par.Nombre,
-                                MethodAttributes.FamANDAssem | MethodAttributes.Family | MethodAttributes.Final | MethodAttributes.Virtual | MethodAttributes.HideBySig | MethodAttributes.VtableLayoutMask | MethodAttributes.SpecialName,
+                                MethodAttributes.Public | MethodAttributes.Final | MethodAttributes.Virtual | MethodAttributes.HideBySig | MethodAttributes.NewSlot | MethodAttributes.SpecialName,
                                 p_par.Campo.Tipo,
                                 DefinicionParametroMetodo.ParametrosVacios,
                                 p_this => Sentencia.Return(Expresion.Campo(p_this, p_par.Campo))
@@ -483,7 +483,7 @@ namespace Dalrazo.TiposDocumentos.Bd.OleDb
             Campo v_dataReader = v_enumerador.DefinirCampo("dataReader_", typeof(IDataReader), FieldAttributes.Private);
 
             var v_constructor = new Constructor(
-                MethodAttributes.FamANDAssem | MethodAttributes.Family | MethodAttributes.HideBySig,
+                MethodAttributes.Public | MethodAttributes.HideBySig,
                 CallingConventions.Standard,
                 v_enumerador.builder,
                 p_parametros.Select(p_parametro => p_parametro.ParameterType).ToArray(),
@@ -495,7 +495,7 @@ namespace Dalrazo.TiposDocumentos.Bd.OleDb
                 System.Reflection.PropertyAttributes.None,
                 new Metodo(
                     "get_Current",
-                    MethodAttributes.Private | MethodAttributes.Final | MethodAttributes.Virtual | MethodAttributes.HideBySig | MethodAttributes.VtableLayoutMask | MethodAttributes.SpecialName,
+                    MethodAttributes.Private | MethodAttributes.Final | MethodAttributes.Virtual | MethodAttributes.HideBySig | MethodAttributes.NewSlot | MethodAttributes.SpecialName,
                     typeof(Object),
                     DefinicionParametroMetodo.ParametrosVacios,
                     p_this => Sentencia.Return(Expresion.Campo(p_this, v_current))
@@ -503,7 +503,7 @@ namespace Dalrazo.TiposDocumentos.Bd.OleDb
             ));
             v_enumerador.Insertar(new Metodo(
                 "Reset",
-                MethodAttributes.FamANDAssem | MethodAttributes.Family | MethodAttributes.Final | MethodAttributes.Virtual | MethodAttributes.HideBySig | MethodAttributes.VtableLayoutMask,
+                MethodAttributes.Public | MethodAttributes.Final | MethodAttributes.Virtual | MethodAttributes.HideBySig | MethodAttributes.NewSlot,
                 typeof(void),
                 DefinicionParametroMetodo.ParametrosVacios,
                 p_this => Sentencia.Throw(typeof(NotSupportedException)).Luego(Sentencia.Return())
@@ -514,7 +514,7 @@ namespace Dalrazo.TiposDocumentos.Bd.OleDb
                     System.Reflection.PropertyAttributes.None,
                     new Metodo(
                         "get_Current",
-                        MethodAttributes.Private | MethodAttributes.Final | MethodAttributes.Virtual | MethodAttributes.HideBySig | MethodAttributes.VtableLayoutMask | MethodAttributes.SpecialName,
+                        MethodAttributes.Private | MethodAttributes.Final | MethodAttributes.Virtual | MethodAttributes.HideBySig | MethodAttributes.NewSlot | MethodAttributes.SpecialName,
                         v_tipoElemento,
                         DefinicionParametroMetodo.ParametrosVacios,
                         p_this => Sentencia.Return(Expresion.Campo(p_this, v_current))
@@ -538,7 +538,7 @@ namespace Dalrazo.TiposDocumentos.Bd.OleDb
 
             v_enumerador.Insertar(new Metodo(
                 "GetEnumerator",
-                MethodAttributes.FamANDAssem | MethodAttributes.Family | MethodAttributes.Final | MethodAttributes.Virtual | MethodAttributes.HideBySig | MethodAttributes.VtableLayoutMask,
+                MethodAttributes.Public | MethodAttributes.Final | MethodAttributes.Virtual | MethodAttributes.HideBySig | MethodAttributes.NewSlot,
                 typeof(IEnumerator),
                 DefinicionParametroMetodo.ParametrosVacios,
                 p_this => Sentencia.Throw(typeof(NotSupportedException)).Luego(Sentencia.Return())
@@ -546,7 +546,7 @@ namespace Dalrazo.TiposDocumentos.Bd.OleDb
 
             v_enumerador.Insertar(new Metodo(
                 "GetEnumerator",
-                MethodAttributes.FamANDAssem | MethodAttributes.Family | MethodAttributes.Final | MethodAttributes.Virtual | MethodAttributes.HideBySig | MethodAttributes.VtableLayoutMask,
+                MethodAttributes.Public | MethodAttributes.Final | MethodAttributes.Virtual | MethodAttributes.HideBySig | MethodAttributes.NewSlot,
                 v_interfazEnumerador,
                 DefinicionParametroMetodo.ParametrosVacios,
                 p_this => Sentencia.Return(Expresion.Instancia(v_constructor, v_campos.Select(p_campo => Expresion.Campo(p_this, p_campo)).ToArray()))
@@ -554,7 +554,7 @@ namespace Dalrazo.TiposDocumentos.Bd.OleDb
 
             v_enumerador.Insertar(new Metodo(
                 "Dispose",
-                MethodAttributes.FamANDAssem | MethodAttributes.Family | MethodAttributes.Final | MethodAttributes.Virtual | MethodAttributes.HideBySig | MethodAttributes.VtableLayoutMask,
+                MethodAttributes.Public | MethodAttributes.Final | MethodAttributes.Virtual | MethodAttributes.HideBySig | MethodAttributes.NewSlot,
                 typeof(void),
                 DefinicionParametroMetodo.ParametrosVacios,
                 p_this =>
@@ -583,7 +583,7 @@ namespace Dalrazo.TiposDocumentos.Bd.OleDb
 
             p_enumerador.Insertar(new Metodo(
                 "MoveNext",
-                MethodAttributes.FamANDAssem | MethodAttributes.Family | MethodAttributes.Final | MethodAttributes.Virtual | MethodAttributes.HideBySig | MethodAttributes.VtableLayoutMask,
+                MethodAttributes.Public | MethodAttributes.Final | MethodAttributes.Virtual | MethodAttributes.HideBySig | MethodAttributes.NewSlot,
                 typeof(Boolean),
                 DefinicionParametroMetodo.ParametrosVacios,
                 p_this =>
