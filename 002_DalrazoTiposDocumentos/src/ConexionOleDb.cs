@@ -52,7 +52,7 @@ namespace Dalrazo.TiposDocumentos {
       if(p_error == null)
         p_error = Console.WriteLine;
 
-      var lc_cadenaConexion = string.Format(p_cadenaConexion, (object)p_usuario, (object)p_password, (object)p_bd);
+      var lc_cadenaConexion = string.Format(p_cadenaConexion, p_usuario, p_password, p_bd);
 
       return Conectar(lc_cadenaConexion, p_error);
     }

@@ -104,8 +104,8 @@ namespace Dalrazo.TiposDocumentos
                 pModoVisualizacion = ConfigurationManager.AppSettings["MODO_VISUALIZACION_DEF"];
             }
 
-            // A value matching neither mode setting keeps the enum's 0 value.
-            ModoVisualizacion vRetorno = 0;
+            // A value matching neither mode setting gives Ninguno.
+            ModoVisualizacion vRetorno = ModoVisualizacion.Ninguno;
 
             if (pModoVisualizacion == ConfigurationManager.AppSettings["MODO_VISUALIZACION_TIPO1"])
             {
