@@ -147,14 +147,14 @@ namespace Dalrazo.B2B.BaseController {
 			}
 			// The result is only assigned when the query succeeds; on every failure path the
 			// method throws before returning it.
-			TResultado correcto;
+			TResultado resultado;
 			try {
 				var transaccion = p_conexion.BeginTransaction();
 				Trace.WriteLine("Iniciando nueva transacción...");
 				try {
 					// The query result is captured before Commit, but it is returned only if
 					// Commit succeeds.
-					correcto = p_consulta( transaccion);
+					resultado = p_consulta( transaccion);
 				} catch {
 					transaccion.Rollback();
 					Trace.WriteLine("Rollback! Se han deshecho los cambios!");
@@ -169,7 +169,7 @@ namespace Dalrazo.B2B.BaseController {
 					Trace.WriteLine("Se ha cerrado la conexión con la base de datos...");
 				}
 			}
-			return correcto;
+			return resultado;
 		}
 	}
 }

@@ -118,9 +118,9 @@ namespace Dalrazo.B2B.BaseController.Bd.OleDb
 			{
 				// Parameter 0 of the generated method is the transaction; the rest are passed
 				// straight into the enumerator constructor in delegate order.
-				var p_transaccion = new Expresiones.ParametroTransaccion();
+				var v_parametroTransaccion = new Expresiones.ParametroTransaccion();
 
-				var v_parametros = new[] { p_transaccion }.
+				var v_parametros = new[] { v_parametroTransaccion }.
 					Concat(p_especificacionMetodo.GetParameters().
 						Skip(1).Select(p_info => Expresion.Parametro(p_info)).
 						Cast<Expresiones.IParametro>()).
@@ -544,9 +544,9 @@ namespace Dalrazo.B2B.BaseController.Bd.OleDb
 				p_tipoResultado, p_tipoElemento,
 				p_tipoEnumerador =>
 			{
-				var p_transaccion = new Expresiones.ParametroTransaccion();
+				var v_parametroTransaccion = new Expresiones.ParametroTransaccion();
 
-				var v_parametros = new[] { p_transaccion }.
+				var v_parametros = new[] { v_parametroTransaccion }.
 					Concat(p_especificacionMetodo.GetParameters().
 						Skip(1).Select(p_info => Expresion.Parametro(p_info)).
 						Cast<Expresiones.IParametro>()).

@@ -98,9 +98,9 @@ namespace Dalrazo.B2B.BaseController.Bd.OracleClient
 
 		private static void CrearTipoEnumerador(IDictionary<Type,IDescriptorTipo> p_tipos,Modulo p_modulo,string p_nombreFuncion,Type p_tipoDelegado,ParameterInfo[] p_parametros,Type p_tipoResultado,Type p_tipoElemento,Config p_config,Action<Type> p_callback)
 		{
-			Type[] v_filtros=p_tipoResultado.GetGenericArguments();
-			Type v_tipoEnumeradorGenerico=typeof(IEnumerator<>).MakeGenericType(v_filtros);
-			Type v_tipoEnumerableGenerico=typeof(IEnumerable<>).MakeGenericType(v_filtros);
+			Type[] v_argumentosGenericos=p_tipoResultado.GetGenericArguments();
+			Type v_tipoEnumeradorGenerico=typeof(IEnumerator<>).MakeGenericType(v_argumentosGenericos);
+			Type v_tipoEnumerableGenerico=typeof(IEnumerable<>).MakeGenericType(v_argumentosGenericos);
 			Type[] v_interfaces=new Type[]{v_tipoEnumeradorGenerico,typeof(IEnumerator),v_tipoEnumerableGenerico,typeof(IEnumerable),typeof(IDisposable)};
 			Tipo v_enumerador=p_modulo.DefinirTipo(p_tipoDelegado.Name+"_Enumerador",TypeAttributes.Public|TypeAttributes.Sealed|TypeAttributes.AutoClass,typeof(object),v_interfaces,p_callback);
 			Campo[] v_campos=p_parametros.Select(p_parametro=>v_enumerador.DefinirCampo(p_parametro.Name+"_",p_parametro.ParameterType,FieldAttributes.Private)).ToArray();
@@ -297,9 +297,9 @@ namespace Dalrazo.B2B.BaseController.Bd.OracleClient
 
 		private static void CrearTipoEnumeradorSql(IDictionary<Type,IDescriptorTipo> p_tipos,Modulo p_modulo,string p_nombreFuncion,Type p_tipoDelegado,ParameterInfo[] p_parametros,Type p_tipoResultado,Type p_tipoElemento,Config p_config,Action<Type> p_callback)
 		{
-			Type[] v_filtros=p_tipoResultado.GetGenericArguments();
-			Type v_tipoEnumeradorGenerico=typeof(IEnumerator<>).MakeGenericType(v_filtros);
-			Type v_tipoEnumerableGenerico=typeof(IEnumerable<>).MakeGenericType(v_filtros);
+			Type[] v_argumentosGenericos=p_tipoResultado.GetGenericArguments();
+			Type v_tipoEnumeradorGenerico=typeof(IEnumerator<>).MakeGenericType(v_argumentosGenericos);
+			Type v_tipoEnumerableGenerico=typeof(IEnumerable<>).MakeGenericType(v_argumentosGenericos);
 			Type[] v_interfaces=new Type[]{v_tipoEnumeradorGenerico,typeof(IEnumerator),v_tipoEnumerableGenerico,typeof(IEnumerable),typeof(IDisposable)};
 			Tipo v_enumerador=p_modulo.DefinirTipo(p_tipoDelegado.Name+"_Enumerador",TypeAttributes.Public|TypeAttributes.Sealed|TypeAttributes.AutoClass,typeof(object),v_interfaces,p_callback);
 			Campo[] v_campos=p_parametros.Select(p_parametro=>v_enumerador.DefinirCampo(p_parametro.Name+"_",p_parametro.ParameterType,FieldAttributes.Private)).ToArray();
